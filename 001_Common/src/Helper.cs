@@ -1,0 +1,51 @@
+using Mode;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Windows.Forms;
+
+namespace Common
+{
+    public static class Helper
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Boolean DownloadXmlFile(string saveFilePath, Int32 cid)
+        {
+            try
+            {
+                var downSring = string.Format(("{0}/financial/dm/{1}/xml"), PublicConfig.HttpProt, cid);
+                string str = NewC.GET_HTTP(downSring, "", false);
+                File.WriteAllText(saveFilePath, str, Encoding.UTF8);
+                // The converter reads the saved file, so it must run after the write. Its errors
+                // are caught inside GetAss, so this returns true once the file is written.
+                GetAss(saveFilePath);
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void GetAss(string XmlPath)
+        {
+
+            try
+            {
+                var p = new Process();
+                p.StartInfo.FileName = (PublicConfig.Danmu2AssFilePath);
+                p.StartInfo.Arguments = (("-o \"" + XmlPath) + "\" -r 99999 -x 99999 -y 10 -a 1");
+                p.StartInfo.WindowStyle = (ProcessWindowStyle.Hidden);
+                p.Start();
+                // Blocks the caller until the converter exits.
+                p.WaitForExit();
+            }
+            catch
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,180 @@
+using System;
+using System.Diagnostics;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+namespace Common.ffmpeg
+{
+  public class GenMp3File
+  {
+    public bool isError;
+    public string progressStr = "";
+    public bool isComplete;
+    public string errStr = "";
+    public float progress;
+    private readonly string _from;
+    private readonly string _save;
+    private readonly string exeFilePath;
+    private long durtionSeconds;
+    private readonly Process proces = new System.Diagnostics.Process();
+
+
+    public GenMp3File(string fromFilePath, string saveFilePath)
+    {
+      this._from = fromFilePath;
+      this._save = saveFilePath;
+      this.exeFilePath = PublicConfig.FFMPEGFilePath;
+      return;
+    }
+
+
+    public void Start()
+    {
+      Thread t = new Thread(Fun);
+      t.IsBackground = true;
+      t.Start();
+      return;
+    }
+
+
+    private void Fun()
+    {
+      NewC.CheckDownloadDir(this._save);
+      try
+      {
+        this.proces.StartInfo.FileName = this.exeFilePath;
+
+        string arg = "";
+
+        arg += $" -i \"{this._from}\"";
+
+        arg += $" -vn -ar 44100 -ac 2 -ab 192 -f mp3  \"{this._save}\"";
+
+        this.proces.StartInfo.Arguments = arg;
+        this.proces.StartInfo.UseShellExecute = false;
+        this.proces.StartInfo.CreateNoWindow = true;
+        this.proces.StartInfo.RedirectStandardError = true;
+        this.proces.Start();
+        Thread t = new Thread(fun2);
+        t.IsBackground = true;
+        t.Start();
+        this.proces.WaitForExit();
+        this.proces.Close();
+        bool success = isCreateSuccess(out long size);
+        if (success)
+        {
+          this.progress = 100;
+          this.isComplete = true;
+        }
+        else
+        {
+          // The {size} placeholder receives the source duration and {dur} receives the output
+          // duration.
+          this.errStr = Language.GetMsg("FFMPEG执行失败：").Replace("{size}", this.durtionSeconds.ToString()).Replace("{dur}", size.ToString());
+          this.isError = true;
+          this.isComplete = true;
+        }
+        return;
+      }
+      catch (Exception e)
+      {
+        this.isError = true;
+        this.isComplete = true;
+        this.errStr = e.Message.ToString();
+      }
+      return;
+    }
+
+
+    private void fun2()
+    {
+      // Runs until Fun sets isComplete, so it keeps polling after the encoder has exited.
+      while (!this.isComplete)
+      {
+        try
+        {
+          // Reads the encoder's stderr line by line; a null line at end of stream throws on
+          // ToLower and is swallowed by the empty catch.
+          string s = this.proces.StandardError.ReadLine();
+          //frame=    1 fps=0.0 q=0.0 size=       0kB time=00:00:00.17 bitrate=   0.0kbits/s speed=0.18x
+
+          var mc = Regex.Matches(s.ToLower(), @"duration: (\d\d:\d\d:\d\d.\d\d)");
+          if (mc.Count > 0)
+          {
+            this.durtionSeconds = Date2Utc(mc[0].Groups[1].Value);
+          }
+          mc = Regex.Matches(s.ToLower(), @"(time=)(\d\d:\d\d:\d\d.\d\d)");
+          if (mc.Count > 0)
+          {
+            long b = Date2Utc(mc[0].Groups[2].Value);
+            // Until a duration line has been read, durtionSeconds is zero and this division does
+            // not yield a usable percentage.
+            this.progress = (float)b / (float)this.durtionSeconds * 100;
+            this.progressStr = $"{b}/{this.durtionSeconds}={this.progress}";
+          }
+        }
+        catch
+        {
+        }
+        Thread.Sleep(10);
+      }
+      return;
+    }
+
+
+    private bool isCreateSuccess(out long size)
+    {
+      size = GetSaveDuration();
+      // A zero or negative duration on either side means a length could not be read, and the check
+      // passes rather than failing the conversion.
+      if (size <= 0 || this.durtionSeconds <= 0)
+      {
+        return true;
+      }
+      // Fails only when the output is under 70% of the source length, e.g. 60 of 100 seconds is
+      // 60% and fails, 70 of 100 passes.
+      return !((float)size / (float)this.durtionSeconds * 100 < 70);
+    }
+
+
+    private long GetSaveDuration()
+    {
+      try
+      {
+        this.proces.StartInfo.FileName = this.exeFilePath;
+        this.proces.StartInfo.Arguments = $" -i \"{this._save}";
+
+        this.proces.StartInfo.UseShellExecute = false;
+        this.proces.StartInfo.CreateNoWindow = true;
+        this.proces.StartInfo.RedirectStandardError = true;
+        // Reuses the same Process object, which Fun closed before calling this, to probe the
+        // output file's duration.
+        this.proces.Start();
+        this.proces.WaitForExit();
+        string s = proces.StandardError.ReadToEnd();
+        //Duration: 00:00:05.57, start: 0.000000, bitrate: 128 kb/s
+        var mc = Regex.Matches(s.ToLower(), @"duration: (\d\d:\d\d:\d\d.\d\d)");
+        long size = 0;
+        if (mc.Count > 0)
+        {
+          size = Date2Utc(mc[0].Groups[1].Value);
+        }
+        return size;
+      }
+      catch
+      {
+        return 0;
+      }
+    }
+
+
+    private long Date2Utc(string s)
+    {
+      // The parsed timestamp is shifted by 8 hours before conversion, and the result is compared
+      // only against values made the same way.
+      DateTime dt = Convert.ToDateTime($"1970-01-01 {s}");
+      return NewC.ConvertDateTimeInt(dt.AddHours(8));
+    }
+
+  }
+}
