@@ -41,7 +41,7 @@ namespace Dal
         /// </summary>
         private static string GetResourceString(int id)
         {
-            return global::Resources.IdLookup.mGWvTO1y7f(id);
+            return (string)r52AZ4E1WZbmr1IE47.WuJjrDpeSTI4RPCdNa.D0ZaT7Tjlr(id);
         }
 
         /// <summary>
@@ -980,7 +980,7 @@ namespace Dal
             // The last argument is the MD5 of the local short date string, so it changes daily and
             // depends on the culture.
             return PublicConfig.HttpProt + string.Format(GetResourceString(4742),
-                new object[] { BVid_encode(avid), cid, quality, NewC.GetMd5(DateTime.Now.ToShortDateString(), false) });
+                new object[] { ABConvert.ToBVString((ulong)avid), cid, quality, NewC.GetMd5(DateTime.Now.ToShortDateString(), false) });
         }
 
         private static string GetDownUrl_BvidBackup(int avid, int cid, int quality, bool IsMp4 = true)
@@ -990,7 +990,7 @@ namespace Dal
                 quality = 112;
             }
             return PublicConfig.HttpProt + string.Format(GetResourceString(4956),
-                new object[] { BVid_encode(avid), cid, quality, NewC.GetMd5(DateTime.Now.ToShortDateString(), false) });
+                new object[] { ABConvert.ToBVString((ulong)avid), cid, quality, NewC.GetMd5(DateTime.Now.ToShortDateString(), false) });
         }
 
         private static string GetDownUrl_Signed(int cid, int quality, bool IsMp4 = true)

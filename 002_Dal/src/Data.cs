@@ -430,7 +430,7 @@ namespace Dal
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static string ResolveStringId(int a)
         {
-            return Resources.IdLookup.mGWvTO1y7f(a);
+            return (string)r52AZ4E1WZbmr1IE47.WuJjrDpeSTI4RPCdNa.D0ZaT7Tjlr(a);
         }
     }
 }

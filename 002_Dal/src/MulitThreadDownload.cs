@@ -377,9 +377,9 @@ namespace Dal
                     {
                         bdif = Bilibili.GetDownInfo(dInfo.Pinfo, dInfo.Have1080P && dInfo.Is1080P);
                         isMobile = bdif.IsMobile;
-                        // For this download type, when the first entry holds both video and audio,
-                        // only the last entry is kept.
-                        if (dInfo.Type == DownType.援助 && bdif.Durls.Count > 1 && bdif.Durls[0].VideoAndAudio)
+                        // For an MP3 download, when the first entry holds both video and audio,
+                        // only the last (audio) entry is kept.
+                        if (dInfo.Type == DownType.Mp3 && bdif.Durls.Count > 1 && bdif.Durls[0].VideoAndAudio)
                         {
                             var downInfo = bdif.Durls[bdif.Durls.Count - 1];
                             bdif.Durls = new List<DownInfoDurl>();

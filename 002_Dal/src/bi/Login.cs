@@ -489,7 +489,7 @@ namespace Dal.bi
 
         internal static string GetResourceString(int id)
         {
-            return global::Resources.IdLookup.mGWvTO1y7f(id);
+            return (string)r52AZ4E1WZbmr1IE47.WuJjrDpeSTI4RPCdNa.D0ZaT7Tjlr(id);
         }
     }
 }
