@@ -38,11 +38,11 @@ namespace Dal
             av = (av ^ X) + S;
             for (ushort i = 0; i < 10; i++)
             {
-                // CharMapping gives positions in the full string, which starts with the
-                // three-character "BV1" prefix. The -2 shifts them into this ten-character buffer.
+                // CharMapping gives positions in the full 12-character string; the buffer holds
+                // positions 2 to 11, after "BV", so -2 shifts them into it.
                 a[CharMapping[i] - 2] = B[Convert.ToInt32((av / Power(58, i)) % 58)];
             }
-            return string.Format("BV1{0}", new string(a));
+            return string.Format("BV{0}", new string(a));
         }
 
 		#region private members
@@ -59,6 +59,26 @@ namespace Dal
 		#endregion
 
 		#region private declarations
+		static ABConvert()
+		{
+			B = "fZodR9XQDSUm21yCkr6zBqiveYah8bt4xsWpHnJE7jL5VG3guMTKNPAwcF";
+			BVMapping = new Dictionary<char, ushort>();
+			for (ushort i = 0; i < B.Length; i++)
+			{
+				BVMapping[B[i]] = i;
+			}
+			// Digits 0 to 5 carry the number. Digits 6 to 9 stand at the fixed '1', '4', '1' and
+			// '7' of "BV1xx4x1x7xx", so their values are folded into the add constant S.
+			CharMapping = new ushort[] { 11, 10, 3, 8, 4, 6, 2, 5, 7, 9 };
+			X = 177451812;
+			S = 8728348608;
+			const string fixedDigits = "1417";
+			for (ushort i = 0; i < fixedDigits.Length; i++)
+			{
+				S += BVMapping[fixedDigits[i]] * Power(58, (ulong)(6 + i));
+			}
+		}
+
 		private static readonly ulong X;
 		private static readonly ulong S;
 		private static readonly Dictionary<char, ushort> BVMapping;
