@@ -45,19 +45,18 @@ namespace Common
                 // cached tables.
                 if (isSave) LanguageDBLoad();
 
-                // Forces the fallback language to zh-cn in memory, so every lookup falls back to
-                // the zh-cn table.
-                ConfigurationManager.AppSettings["Language"] = "zh-cn";
+                // Every lookup falls back to the zh-cn table.
+                string fallback = "zh-cn";
 
                 bool createKey = !dcAll.ContainsKey(PublicConfig.Language);
 
                 // An unknown language code reads straight from zh-cn.
-                if (createKey) return dcAll[ConfigurationManager.AppSettings["Language"]][Key].Replace("\\r\\n", "\r\n");
+                if (createKey) return dcAll[fallback][Key].Replace("\\r\\n", "\r\n");
 
                 bool containsKey = dcAll[PublicConfig.Language].ContainsKey(Key);
                 if (containsKey) return dcAll[PublicConfig.Language][Key].Replace("\\r\\n", "\r\n");
 
-                return dcAll[ConfigurationManager.AppSettings["Language"]][Key].Replace("\\r\\n", "\r\n");
+                return dcAll[fallback][Key].Replace("\\r\\n", "\r\n");
             }
             catch {
                 return "";

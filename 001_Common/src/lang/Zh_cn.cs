@@ -213,7 +213,9 @@ namespace Common.lang
 		{"Aol","交互"},
 		{"Cezvwx","尝试微信"},
 		{"Cliks","绑定成功"},
-		{"","绑定失败"}
+		{"","绑定失败"},
+		{"NotEnoughDiskSpace","磁盘空间不足"},
+		{"FFMPEG执行失败：","FFMPEG执行失败：源文件时长{size}秒，生成文件时长{dur}秒"}
 
 
             };
