@@ -266,7 +266,7 @@ namespace Common
 
             try
             {
-                var str = $"{FileVersionInfo.GetVersionInfo(FilePath).FileMajorPart}.{FileVersionInfo.GetVersionInfo(FilePath).FileMinorPart}";
+                var str = $"{FileVersionInfo.GetVersionInfo(FilePath).FileMajorPart}{FileVersionInfo.GetVersionInfo(FilePath).FileMinorPart}";
                 return Convert.ToInt32(str);
             }
             catch
@@ -449,8 +449,8 @@ namespace Common
             byte[] tmp = new byte[2];
             foreach (Match match in matches)
             {
-                tmp[1] = (byte)int.Parse(match.Groups[1].Value, System.Globalization.NumberStyles.HexNumber);
-                tmp[0] = (byte)int.Parse(match.Groups[2].Value, System.Globalization.NumberStyles.HexNumber);
+                tmp[1] = (byte)(int.Parse(match.Groups[1].Value) >> 8);
+                tmp[0] = (byte)int.Parse(match.Groups[1].Value);
 
                 str = str.Replace(match.ToString(), Encoding.Unicode.GetString(tmp));
             }
@@ -1055,7 +1055,8 @@ namespace Common
             Client.UserAgent = PublicConfig.HTTP_UserAgent;
             Client.ReadWriteTimeout = 15 * 1000;
             Client.Timeout = 15 * 1000;
-            var Path = PublicConfig.TempDir + @"\" + PublicConfig.Random;
+            var Path = PublicConfig.TempDir + System.IO.Path.DirectorySeparatorChar + PublicConfig.Random;
+            CheckDownloadDir(Path);
             var Request = new RestRequest(Method.GET);
             var Response = Client.Execute(Request);
             var Buff = Response.RawBytes;
