@@ -177,14 +177,6 @@ namespace Common.ffmpeg
                             progress = (float)nowSeconds / (float)totalSeconds * 100f;
 
                             progressStr = string.Format("正在转换：{0}/{1} 进度：{2}%", nowSeconds, totalSeconds, progress);
-
-                            // A match of the time pattern always contains "time=", so DoTheMp4File
-                            // runs on the first progress line and sets isComplete, which ends this
-                            // loop.
-                            if (timeMatch[0].ToString().Contains("time="))
-                            {
-                                DoTheMp4File();
-                            }
                         }
                     }
                 }
@@ -202,8 +194,7 @@ namespace Common.ffmpeg
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DoTheMp4File()
         {
-            // This runs on both the worker thread and the progress thread; the flag makes any
-            // later call do nothing.
+            // Runs once the converter has exited; the flag makes any later call do nothing.
             if (isComplete)
             {
                 return;
@@ -238,9 +229,8 @@ namespace Common.ffmpeg
             // second count.
             timeString = "1970-01-01 " + timeString;
             DateTime time = Convert.ToDateTime(timeString);
-            // The eight hours are added before NewC.ConvertDateTimeInt, so the result depends on
-            // that method's handling of the offset rather than on the time string alone.
-            long result = NewC.ConvertDateTimeInt(time.AddHours(8));
+            // The time of day is the second count, whatever the machine's time zone.
+            long result = (long)time.TimeOfDay.TotalSeconds;
             return result;
         }
     }
