@@ -59,6 +59,8 @@ namespace Common.ffmpeg
         t.IsBackground = true;
         t.Start();
         this.proces.WaitForExit();
+        // The reader must have seen the source's duration line before the streams are closed.
+        t.Join();
         this.proces.Close();
         bool success = isCreateSuccess(out long size);
         if (success)
@@ -88,14 +90,17 @@ namespace Common.ffmpeg
 
     private void fun2()
     {
-      // Runs until Fun sets isComplete, so it keeps polling after the encoder has exited.
+      // Runs until the encoder's stderr ends, or until Fun sets isComplete.
       while (!this.isComplete)
       {
         try
         {
-          // Reads the encoder's stderr line by line; a null line at end of stream throws on
-          // ToLower and is swallowed by the empty catch.
+          // Reads the encoder's stderr line by line, up to its end.
           string s = this.proces.StandardError.ReadLine();
+          if (s == null)
+          {
+            break;
+          }
           //frame=    1 fps=0.0 q=0.0 size=       0kB time=00:00:00.17 bitrate=   0.0kbits/s speed=0.18x
 
           var mc = Regex.Matches(s.ToLower(), @"duration: (\d\d:\d\d:\d\d.\d\d)");
@@ -142,7 +147,7 @@ namespace Common.ffmpeg
       try
       {
         this.proces.StartInfo.FileName = this.exeFilePath;
-        this.proces.StartInfo.Arguments = $" -i \"{this._save}";
+        this.proces.StartInfo.Arguments = $" -i \"{this._save}\"";
 
         this.proces.StartInfo.UseShellExecute = false;
         this.proces.StartInfo.CreateNoWindow = true;
@@ -170,10 +175,9 @@ namespace Common.ffmpeg
 
     private long Date2Utc(string s)
     {
-      // The parsed timestamp is shifted by 8 hours before conversion, and the result is compared
-      // only against values made the same way.
+      // The time of day is the second count, whatever the machine's time zone.
       DateTime dt = Convert.ToDateTime($"1970-01-01 {s}");
-      return NewC.ConvertDateTimeInt(dt.AddHours(8));
+      return (long)dt.TimeOfDay.TotalSeconds;
     }
 
   }
