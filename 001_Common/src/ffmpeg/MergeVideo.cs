@@ -89,14 +89,14 @@ namespace Common.ffmpeg
             this._files = _files;
 
             _outputFile =
-                Path.GetDirectoryName(this._saveFile) + "\\" +
+                Path.GetDirectoryName(this._saveFile) + Path.DirectorySeparatorChar +
                 PublicConfig.Random + Path.GetExtension(this._saveFile);
             // A list file is only written for the list-joining path. The video-and-audio path
             // passes each file as its own -i input.
             if (!_videoAndAudio)
             {
                 _listFileName =
-                    PublicConfig.TempDir + "\\" +
+                    PublicConfig.TempDir + Path.DirectorySeparatorChar +
                     PublicConfig.Random + ".txt";
                 // Makes sure the directory exists before the list file is written into it.
                 NewC.CheckDownloadDir(_listFileName);
@@ -158,8 +158,8 @@ namespace Common.ffmpeg
                 process.StartInfo.UseShellExecute = false;
                 process.StartInfo.CreateNoWindow = true;
                 process.StartInfo.RedirectStandardError = true;
-                //开始合并文件
-                process.StartInfo.Arguments = "-i \"" + _listFileName + "\" \"" +
+                //开始合并文件：ffmpeg reads the list file through its concat demuxer
+                process.StartInfo.Arguments = "-f concat -safe 0 -i \"" + _listFileName + "\" \"" +
                                               _outputFile + "\"";
 
                 process.Start();
