@@ -667,7 +667,7 @@ namespace Common
             {
                 PName = PName.Substring(0, 40);
             }
-            var res = String.Format("{0}\\{1}{2}{3}{4}", string.IsNullOrEmpty(dirPath) ? PublicConfig.DownloadDir : dirPath, GetFileName(P, Name, PName), Av, P, Extension);
+            var res = String.Format("{0}{5}{1}{2}{3}{4}", string.IsNullOrEmpty(dirPath) ? PublicConfig.DownloadDir : dirPath, GetFileName(P, Name, PName), Av, P, Extension, Path.DirectorySeparatorChar);
 
             return res;
 
