@@ -113,6 +113,17 @@ namespace Tests
             Assert.True(NewC.FfmpegIsReady());
             PublicConfig.FFMPEGFileMD5 = "0123456789abcdef0123456789abcdef";
             Assert.False(NewC.FfmpegIsReady());
+
+            PublicConfig.FFMPEGFileMD5 = NewC.GetMD5HashFromFile(PublicConfig.FFMPEGFilePath);
+            File.Move(PublicConfig.FFMPEGFilePath, PublicConfig.FFMPEGFilePath + ".aside");
+            try
+            {
+                Assert.False(NewC.FfmpegIsReady());
+            }
+            finally
+            {
+                File.Move(PublicConfig.FFMPEGFilePath + ".aside", PublicConfig.FFMPEGFilePath);
+            }
         }
 
         [Fact]
