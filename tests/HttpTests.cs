@@ -2,6 +2,9 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using Common;
 using Xunit;
 
@@ -71,6 +74,47 @@ namespace Tests
                 Assert.Equal("http://127.0.0.1/elsewhere", NewC.Get302Url(server.Url + "/moved"));
                 Assert.Equal("", NewC.Get302Url(server.Url + "/file"));
             }
+        }
+
+        [Fact]
+        public void DownFileStartsAgainOrResumesAfterAFailure()
+        {
+            var body = "0123456789abcdefghijklmnopqrstuvwxyz";
+            // A temp file left from an earlier run, and a server that always sends the whole file.
+            using (var server = new LocalServer(c => LocalServer.Reply(c, body)))
+            {
+                var path = Path.Combine(Host.Scratch("stale"), "file.bin");
+                File.WriteAllText(path + ".td", "OLD");
+                NewC.DownFile(server.Url + "/file", path);
+                Assert.Equal(body, File.ReadAllText(path));
+            }
+
+            // The first answer breaks off after 10 bytes; the retry asks for the rest.
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var requests = new StringBuilder();
+            new Thread(() =>
+            {
+                for (var i = 0; i < 2; i++)
+                {
+                    var socket = listener.AcceptSocket();
+                    var buffer = new byte[4096];
+                    var request = Encoding.ASCII.GetString(buffer, 0, socket.Receive(buffer));
+                    var range = request.Contains("Range: bytes=10-");
+                    requests.Append(range ? "range;" : "whole;");
+                    var head = i == 0 ? "200 OK\r\nContent-Length: 36" : range ? "206 Partial Content\r\nContent-Length: 26" : "200 OK\r\nContent-Length: 36";
+                    socket.Send(Encoding.ASCII.GetBytes("HTTP/1.1 " + head + "\r\nConnection: close\r\n\r\n" + (i == 0 ? body.Substring(0, 10) : range ? body.Substring(10) : body)));
+                    Thread.Sleep(200);
+                    if (i == 0)
+                        socket.LingerState = new LingerOption(true, 0);
+                    socket.Close();
+                }
+            }) { IsBackground = true }.Start();
+            var cut = Path.Combine(Host.Scratch("cut"), "file.bin");
+            NewC.DownFile("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/file", cut, 2);
+            listener.Stop();
+            Assert.Equal("whole;range;", requests.ToString());
+            Assert.Equal(body, File.ReadAllText(cut));
         }
 
         [Fact]

@@ -20,6 +20,7 @@ using System.Web;
 using System.Globalization;
 using System.Drawing.Drawing2D;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 
 namespace Common
 {
@@ -57,7 +58,7 @@ namespace Common
                     {
                         try
                         {
-                            var data = i.Split('=');
+                            var data = i.Split(new[] { '=' }, 2);
                             var n = data[0];
                             if (!n.Contains("expires"))
                             {
@@ -123,7 +124,7 @@ namespace Common
                     {
                         try
                         {
-                            string[] a = item.Split('=');
+                            string[] a = item.Split(new[] { '=' }, 2);
                             rRequest.AddCookie(a[0].Trim().ToString(), a[1].Trim().ToString());
                         }
                         catch
@@ -395,10 +396,15 @@ namespace Common
                     request.Referer = url;
                     request.CookieContainer = new CookieContainer();
                     request.ReadWriteTimeout = 120 * 1000;
+                    if (File.Exists(tempPath))
+                    {
+                        request.AddRange(new FileInfo(tempPath).Length);
+                    }
                     using (var response = (HttpWebResponse)request.GetResponse())
                     {
                         FileStream fs = null;
-                        if (File.Exists(tempPath))
+                        // Only a partial answer continues the temp file; a whole file replaces it.
+                        if (File.Exists(tempPath) && response.StatusCode == HttpStatusCode.PartialContent)
                         {
                             fs = new FileStream(tempPath, FileMode.Append);
                         }
@@ -410,15 +416,22 @@ namespace Common
                         int readCount;
                         int bufferSize = 1024 * 10;
                         var buffer = new byte[bufferSize];
-                        if (stream != null)
+                        try
                         {
-                            while ((readCount = stream.Read(buffer, 0, bufferSize)) > 0)
+                            if (stream != null)
                             {
-                                fs.Write(buffer, 0, readCount);
+                                while ((readCount = stream.Read(buffer, 0, bufferSize)) > 0)
+                                {
+                                    fs.Write(buffer, 0, readCount);
 
+                                }
                             }
                         }
-                        fs.Close();
+                        finally
+                        {
+                            // A failed read must not leave the temp file open for the next try.
+                            fs.Close();
+                        }
                         if (stream != null)
                         {
                             stream.Close();
@@ -433,6 +446,11 @@ namespace Common
                 catch (Exception)
                 {
                     error++;
+                    // After the last try the caller learns of the failure instead of a missing file.
+                    if (error > maxError)
+                    {
+                        throw;
+                    }
                     Thread.Sleep(errorSleepTime);
                 }
             }
@@ -927,6 +945,9 @@ namespace Common
 
         #region 进制转换
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static ImageSource ChangeBitmapToImageSource(Bitmap bitmap)
         {
@@ -935,6 +956,8 @@ namespace Common
                 var hBitmap = bitmap.GetHbitmap();
                 var wpfBitmap = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty,
                     BitmapSizeOptions.FromEmptyOptions());
+                // The WPF image holds its own copy, so the GDI handle is released.
+                DeleteObject(hBitmap);
                 return wpfBitmap;
             }
             catch
@@ -954,6 +977,7 @@ namespace Common
             var hBitmap = bitmap.GetHbitmap();
             var wpfBitmap = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty,
                 BitmapSizeOptions.FromEmptyOptions());
+            DeleteObject(hBitmap);
             bitmap.Dispose();
             if (delFile)
             {
