@@ -62,6 +62,14 @@ namespace Tests
             Assert.False(job.isError, job.errStr);
             Assert.Equal(100, job.progress);
             Assert.Equal("20s audio", Probe(save));
+
+            // Long tags make ffmpeg's log of the new file larger than a pipe holds.
+            var tags = Path.Combine(Host.Scratch("tags"), "tags.txt");
+            File.WriteAllText(tags, ";FFMETADATA1\ncomment=" + string.Join("\\\n", Enumerable.Range(0, 400).Select(i => i + new string('y', 240))) + "\n");
+            var tagged = new GenMp3File(Host.Media("tagged.mp4", "-f lavfi -i sine=duration=3 -i \"" + tags + "\" -map_metadata 1"), Path.Combine(Path.GetDirectoryName(tags), "tagged.mp3"));
+            tagged.Start();
+            Host.WaitFor(() => tagged.isComplete);
+            Assert.False(tagged.isError, tagged.errStr);
         }
 
         [Fact]
@@ -88,6 +96,14 @@ namespace Tests
             Assert.False(job.isError, job.errStr);
             Assert.Equal("40s video,audio", Probe(save));
             Assert.All(parts, p => Assert.False(File.Exists(p)));
+
+            // ffmpeg can't read these, writes nothing, and the merge ends as an error.
+            File.WriteAllText(parts[0], "text");
+            File.WriteAllText(parts[1], "text");
+            var failed = new MergeVideo(parts, Path.Combine(dir, "failed.mp4"));
+            failed.Start();
+            Host.WaitFor(() => failed.isExit || failed.isError, 10);
+            Assert.True(failed.isError);
         }
 
         [Fact]
@@ -104,6 +120,21 @@ namespace Tests
             Host.WaitFor(() => job.isExit || job.isError);
             Assert.False(job.isError, job.errStr);
             Assert.Equal("4s video,audio", Probe(save));
+        }
+
+        [Fact]
+        public void FlvToMp4KeepsTheSourceWhenFfmpegFails()
+        {
+            // The converter's arguments are hidden strings, so ffmpeg refuses them.
+            var dir = Path.Combine(Host.Scratch("flv"), "in.flv.d");
+            Directory.CreateDirectory(dir);
+            var source = Path.Combine(dir, "clip.flv");
+            File.Copy(Host.Media("clip.flv", "-f lavfi -i testsrc=duration=2:size=160x120:rate=10"), source);
+            var job = new FlvToMp4(source);
+            job.Start();
+            Host.WaitFor(() => job.isComplete);
+            Assert.True(job.isError);
+            Assert.True(File.Exists(source));
         }
 
         [Fact]

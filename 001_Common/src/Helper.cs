@@ -35,13 +35,15 @@ namespace Common
 
             try
             {
-                var p = new Process();
-                p.StartInfo.FileName = (PublicConfig.Danmu2AssFilePath);
-                p.StartInfo.Arguments = (("-o \"" + XmlPath) + "\" -r 99999 -x 99999 -y 10 -a 1");
-                p.StartInfo.WindowStyle = (ProcessWindowStyle.Hidden);
-                p.Start();
-                // Blocks the caller until the converter exits.
-                p.WaitForExit();
+                using (var p = new Process())
+                {
+                    p.StartInfo.FileName = (PublicConfig.Danmu2AssFilePath);
+                    p.StartInfo.Arguments = (("-o \"" + XmlPath) + "\" -r 99999 -x 99999 -y 10 -a 1");
+                    p.StartInfo.WindowStyle = (ProcessWindowStyle.Hidden);
+                    p.Start();
+                    // Blocks the caller until the converter exits.
+                    p.WaitForExit();
+                }
             }
             catch
             {

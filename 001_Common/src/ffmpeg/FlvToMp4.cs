@@ -35,9 +35,8 @@ namespace Common.ffmpeg
 		public FlvToMp4(string fromFilePath)
 		{
 			this.fromFilePath = fromFilePath;
-			// Every occurrence of the extension text in the path is removed, not just the final
-			// suffix.
-			this.toFilePath = fromFilePath.Replace(new FileInfo(fromFilePath).Extension, string.Empty) + GetString(91846);
+			// Only the final extension is cut off; a folder name may hold the same text.
+			this.toFilePath = fromFilePath.Remove(fromFilePath.Length - new FileInfo(fromFilePath).Extension.Length) + GetString(91846);
 		}
 
 		private string ffmpegLogDic(IEnumerable<string> d)
@@ -79,7 +78,13 @@ namespace Common.ffmpeg
 				thread.IsBackground = true;
 				thread.Start();
 				process.WaitForExit();
+				int exitCode = process.ExitCode;
 				process.Close();
+				// A failed conversion keeps its source, and the catch below reports it.
+				if (exitCode != 0)
+				{
+					throw new Exception(string.Format("ffmpeg exit code {0}", exitCode));
+				}
 				handlerComplete();
 			}
 			catch (Exception ex)

@@ -155,8 +155,9 @@ namespace Common.ffmpeg
         // Reuses the same Process object, which Fun closed before calling this, to probe the
         // output file's duration.
         this.proces.Start();
-        this.proces.WaitForExit();
+        // The log is read to its end first, so a long one cannot fill the pipe and stall ffmpeg.
         string s = proces.StandardError.ReadToEnd();
+        this.proces.WaitForExit();
         //Duration: 00:00:05.57, start: 0.000000, bitrate: 128 kb/s
         var mc = Regex.Matches(s.ToLower(), @"duration: (\d\d:\d\d:\d\d.\d\d)");
         long size = 0;

@@ -63,7 +63,7 @@ namespace Common.ffmpeg
             this._length = _length;
 
             _outputFile =
-                Path.GetDirectoryName(_saveFile) +
+                Path.GetDirectoryName(_saveFile) + Path.DirectorySeparatorChar +
                 PublicConfig.Random + Path.GetExtension(_saveFile);
         }
 
@@ -294,7 +294,8 @@ namespace Common.ffmpeg
             isComplete = true;
 
             // Keeps retrying once a second until the delete, move and source deletes all succeed,
-            // for example while the target is still held open.
+            // for example while the target is still held open. When ffmpeg wrote no output there is
+            // nothing to move, and the merge ends as an error.
             while (true)
                 try
                 {
@@ -307,8 +308,8 @@ namespace Common.ffmpeg
                         File.Delete(file);
                     }
 
-                    // isExit is only set once the target has been replaced and the sources
-                    // handled.
+                    // On success isExit is only set once the target has been replaced and the
+                    // sources handled.
                     isExit = true;
                     break;
                 }
@@ -317,6 +318,13 @@ namespace Common.ffmpeg
                     if (PublicConfig.Debug)
                     {
                         MessageBox.Show(e.ToString());
+                    }
+
+                    if (!File.Exists(_outputFile))
+                    {
+                        isError = isExit = true;
+                        errStr = e.Message;
+                        break;
                     }
 
                     Thread.Sleep(1000);
