@@ -159,6 +159,12 @@ namespace Tests
         }
 
         [Fact]
+        public void EachDownloadedProgramHasItsOwnAddress()
+        {
+            Assert.NotEqual(PublicConfig.CloseFIPSUrl, PublicConfig.MicrosoftScriptingMetadataUrlPath);
+        }
+
+        [Fact]
         public void TheSharedSpeedCounterIsZeroedEverySecond()
         {
             PublicVar.DownLength = long.MaxValue;

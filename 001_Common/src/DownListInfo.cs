@@ -50,9 +50,9 @@ namespace Common
                     _DownListInfo[n] = Info;
                 else
                     _DownListInfo.Add(Info);
-            }
 
-            RefreshToFile();
+                RefreshToFile();
+            }
         }
 
         public static void Del(JJDownInfo Info)

@@ -387,7 +387,7 @@ namespace Common
                     // and "" is returned as well.
                     if (_bilibiliCookie == "" && File.Exists(BilibiliCookieFilePath))
                     {
-                        _bilibiliCookie = File.ReadAllText(BilibiliCookieFilePath, Encoding.UTF8);
+                        _bilibiliCookie = Aes.Decrypt_AES(File.ReadAllText(BilibiliCookieFilePath, Encoding.UTF8));
                     }
                 }
                 catch
@@ -520,6 +520,8 @@ namespace Common
 
         private static string _logData;
 
+        private static readonly object _logDataLock = new object();
+
         public static Dictionary<string, string> QA_AutoRepair;
         public static Dictionary<string, string> QA_AutoRepairDown;
         public static List<string> QA_AutoRepairRestart;
@@ -591,15 +593,19 @@ namespace Common
                     return;
                 }
 
-                // Polls every 10 ms until the slot is "". If nothing ever reads LogData, the
-                // writer waits indefinitely.
-                while (_logData != "")
+                // Writers take turns, so two of them never fill the slot at once.
+                lock (_logDataLock)
                 {
-                    Thread.Sleep(10);
-                }
+                    // Polls every 10 ms until the slot is "". If nothing ever reads LogData, the
+                    // writer waits indefinitely.
+                    while (_logData != "")
+                    {
+                        Thread.Sleep(10);
+                    }
 
-                // Assigning "" leaves the slot empty, so the next writer does not wait.
-                _logData = value;
+                    // Assigning "" leaves the slot empty, so the next writer does not wait.
+                    _logData = value;
+                }
             }
         }
 
@@ -708,9 +714,8 @@ namespace Common
             CloseFIPSPath = OrderExeDir + DecryptString(29608);
             CloseFIPSFileLength = 11264;
             // The suffix here is a fresh System.Random value, not the PublicVar.Random used by the
-            // Random property. The same string is assigned to two fields below.
+            // Random property.
             string closeFipsUrl = DecryptString(29640) + new System.Random().NextDouble();
-            MicrosoftScriptingMetadataUrlPath = closeFipsUrl;
             CloseFIPSUrl = closeFipsUrl;
 
             BilibiliCookieFilePath = ConfigDir + DecryptString(29738);

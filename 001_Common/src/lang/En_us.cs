@@ -36,7 +36,7 @@ namespace Common.lang
 每小时食物生产量@0"},
 				{"Total Power",@"Total Power
 总战力"},
-				{"Your Combat\'s Power",@"Your Combat\'s Power
+				{"Your Combat\'s Power",@"Your Combat's Power
 您的战斗力"},
 				{"Number of Fiefs",@"Number of Fiefs
 领地数量"},
@@ -44,7 +44,7 @@ namespace Common.lang
 您的联盟"},
 				{"Role",@"Role
 角色"},
-				{"Your Alliance\'s Role",@"Your Alliance\'s Role
+				{"Your Alliance\'s Role",@"Your Alliance's Role
 你的联盟的角色"},
 				{"Last Online",@"Last Online
 最后一次上线"},
@@ -71,7 +71,7 @@ namespace Common.lang
 你的堡垒水平和其他玩家的家庭平均水平之间的差异太大了。"},
 				{"Your pon level is too low",@"Your pon level is too low
 你的pon水平太低了"},
-				{"You don\'t have your own fief",@"You don\'t have your own fief
+				{"You don\'t have your own fief",@"You don't have your own fief
 你没有自己的领地"},
 				{"You are not in alliance",@"You are not in alliance
 你不在联盟"},
