@@ -44,6 +44,10 @@ namespace Tests
             Assert.Equal(new[] { "11/1", "12/2" }, video.DownLoadData.Select(p => p.Cid + "/" + p.P));
             Assert.All(video.DownLoadData, p => Assert.Equal(170001, p.Av));
             Assert.Equal(NewC.GetProvinces("台湾"), video.DownLoadData[0].Provinces);
+
+            // A page without the JSON falls back to one part built from the page itself.
+            var page = Data.ParseData("<html><body>no data</body></html>", 170001);
+            Assert.Equal(1, page.DownLoadData.Single().P);
         }
 
         [Fact]

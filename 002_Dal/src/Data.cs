@@ -259,18 +259,22 @@ namespace Dal
                 return videos;
             }
             // Without structured data, the same JSON is read as a dictionary list and these parts
-            // are kept, then regex matches below are added after them.
-            var HtmlJsonDic = JsonToDictionary.JsonToObject<Dictionary<string, object>>(HtmlJsonStr);
-            var jsonList = HtmlJsonDic[ResolveStringId(8534)] as System.Collections.ArrayList;
-            videos.AddRange(jsonList.Cast<Dictionary<string, object>>().Select(item => new BiliPInfo
+            // are kept, then regex matches below are added after them. A page without that JSON
+            // or that list goes straight to the regex matches.
+            var HtmlJsonDic = HtmlJson == null ? null : JsonToDictionary.JsonToObject<Dictionary<string, object>>(HtmlJsonStr);
+            var jsonList = HtmlJsonDic == null ? null : GetValueOrEmpty(HtmlJsonDic, ResolveStringId(8534)) as System.Collections.ArrayList;
+            if (jsonList != null)
             {
-                Av = videoInfo.Av,
-                Cid = Convert.ToInt32(item[ResolveStringId(4278)]),
-                PName = string.Concat(item[ResolveStringId(15830)], ResolveStringId(15824), item[ResolveStringId(4210)]),
-                Name = videoInfo.Title,
-                Provinces = NewC.GetProvinces(videoInfo.Title),
-                P = Convert.ToInt32(item[ResolveStringId(15830)])
-            }));
+                videos.AddRange(jsonList.Cast<Dictionary<string, object>>().Select(item => new BiliPInfo
+                {
+                    Av = videoInfo.Av,
+                    Cid = Convert.ToInt32(item[ResolveStringId(4278)]),
+                    PName = string.Concat(item[ResolveStringId(15830)], ResolveStringId(15824), item[ResolveStringId(4210)]),
+                    Name = videoInfo.Title,
+                    Provinces = NewC.GetProvinces(videoInfo.Title),
+                    P = Convert.ToInt32(item[ResolveStringId(15830)])
+                }));
+            }
             var rt = Regex.Matches(html, ResolveStringId(8550));
             if (rt.Count > 0)
             {
@@ -397,13 +401,15 @@ namespace Dal
             Bilibili.BiliUpInfo UpJonson;
             try
             {
-                var client = new WebClient();
-                client.Encoding = Encoding.UTF8;
-                var _client = client;
-                _client.Headers.Set(ResolveStringId(9326), PublicConfig.Accept_Language);
-                _client.Headers.Set(ResolveStringId(9360), ResolveStringId(9388));
-                _client.Headers.Set(ResolveStringId(9488), ResolveStringId(9506));
-                HtmlCode = _client.UploadString(PublicConfig.HttpProt + ResolveStringId(9576), ResolveStringId(9662), ResolveStringId(9674) + VideoInfo.Mid);
+                using (var client = new WebClient())
+                {
+                    client.Encoding = Encoding.UTF8;
+                    var _client = client;
+                    _client.Headers.Set(ResolveStringId(9326), PublicConfig.Accept_Language);
+                    _client.Headers.Set(ResolveStringId(9360), ResolveStringId(9388));
+                    _client.Headers.Set(ResolveStringId(9488), ResolveStringId(9506));
+                    HtmlCode = _client.UploadString(PublicConfig.HttpProt + ResolveStringId(9576), ResolveStringId(9662), ResolveStringId(9674) + VideoInfo.Mid);
+                }
                 UpJonson = JsonToDictionary.JsonToObject<Bilibili.BiliUpInfo>(HtmlCode);
                 VideoInfo.UpImage = UpJonson.Data.Face;
             }
