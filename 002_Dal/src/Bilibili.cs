@@ -28,7 +28,7 @@ namespace Dal
         };
 
         /// <summary>
-        /// Maps an Av number to the episode value found for it. GetAnimeCIDForAv only reads this
+        /// Maps an Av number to the episode cid found for it. GetAnimeCIDForAv only reads this
         /// map, so each lookup goes back to the network.
         /// </summary>
         private static Dictionary<int, int> AnimeCidCache = new Dictionary<int, int>();
@@ -467,15 +467,14 @@ namespace Dal
                     // in GetDurl.
                     DurlsStrArray[i] = itemMatches[i].Groups[1].Value.Trim().Replace(GetResourceString(1360), GetResourceString(1374));
                 }
-                // The list is rebuilt from the full array on every pass, so filteredUrls drops at
-                // most one URL: the matching one found last. For example, with [a, b, c] and only
-                // b matching, the result is [a, c].
+                // Every matching URL is dropped. For example, with [a, b, c] and a and b matching,
+                // the result is [c].
+                var urlList = new List<string>(DurlsStrArray);
                 for (var i = 0; i < DurlsStrArray.Length; i++)
                 {
-                    var urlList = new List<string>(DurlsStrArray);
                     if (Regex.Matches(DurlsStrArray[i], GetResourceString(1984)).Count != 0)
                     {
-                        urlList.RemoveAt(i);
+                        urlList.Remove(DurlsStrArray[i]);
                     }
                     filteredUrls = urlList.ToArray();
                 }
@@ -491,19 +490,18 @@ namespace Dal
                     VideoAndAudio = urlArry != null,
                     Urls = filteredUrls
                 });
-                // The separate URL list is added again for every match, so n matches give n copies
-                // of it.
-                if (urlArry != null)
+            }
+            // The separate URL list is added once, after the matches.
+            if (urlArry != null && m.Count > 0)
+            {
+                downinfo.Durls.Add(new DownInfoDurl
                 {
-                    downinfo.Durls.Add(new DownInfoDurl
-                    {
-                        Order = 0,
-                        Length = 0L,
-                        Size = NewC.GetFileLength(urlArry[0]),
-                        VideoAndAudio = true,
-                        Urls = urlArry
-                    });
-                }
+                    Order = 0,
+                    Length = 0L,
+                    Size = NewC.GetFileLength(urlArry[0]),
+                    VideoAndAudio = true,
+                    Urls = urlArry
+                });
             }
             return downinfo;
         }
@@ -580,7 +578,7 @@ namespace Dal
             // A negative Mid means the logged-in user.
             if (Mid < 0)
             {
-                var myUserInfo = new BiliUserInfo();
+                var myUserInfo = PublicVar.UserInfo;
                 Mid = myUserInfo.Mid;
             }
             string url = String.Format(GetResourceString(2022), PublicConfig.HttpProt, Mid);
@@ -623,13 +621,12 @@ namespace Dal
         public static Dictionary<string, Dictionary<string, string>> GetFolderVideo(
             Dictionary<string, Dictionary<string, string>> FidArry, string InputCode, bool filter = false)
         {
-            // FidArry.Count includes the Mid entry, so a value one past the last folder passes
-            // this check and then fails the lookup below.
-            if (Convert.ToInt32(InputCode) > FidArry.Count)
+            // FidArry.Count includes the Mid entry, so the folders are numbered 1 to Count - 1.
+            if (Convert.ToInt32(InputCode) >= FidArry.Count || Convert.ToInt32(InputCode) < 1)
             {
                 return null;
             }
-            string Fid = FidArry[InputCode][GetResourceString(2196)];
+            string Fid = FidArry[InputCode][GetResourceString(2240)];
             // 30 items per page, rounded up. For example, 61 items gives 2 + 1 = 3 pages.
             int Page = Convert.ToInt32(FidArry[InputCode][GetResourceString(2218)]) / 30;
             if (Convert.ToInt32(FidArry[InputCode][GetResourceString(2218)]) % 30 > 0)
@@ -689,7 +686,7 @@ namespace Dal
         {
             if (Mid < 0)
             {
-                var myUserInfo = new BiliUserInfo();
+                var myUserInfo = PublicVar.UserInfo;
                 Mid = myUserInfo.Mid;
             }
             int CID = 0;
@@ -1086,15 +1083,14 @@ namespace Dal
         /// <returns></returns>
         private static string HashBytesToString(byte[] data)
         {
-            // Each byte is written as an unpadded decimal number, not as hex. For example, bytes
-            // 10 and 255 give "10255". ToLower on the result has no effect.
+            // Each byte is written as two hex digits. For example, bytes 10 and 255 give "0aff".
             var call = MD5.Create();
             var encrypt = call.ComputeHash(data);
-            return encrypt.Aggregate(string.Empty, (current, item) => current + item.ToString());
+            return encrypt.Aggregate(string.Empty, (current, item) => current + item.ToString("x2"));
         }
 
         /// <summary>
-        /// Gets the season id from the Av page, then returns the episode value whose Av field
+        /// Gets the season id from the Av page, then returns the cid of the episode whose Av field
         /// equals Av. Any failure, or no match, gives 0.
         /// </summary>
         public static int GetAnimeCIDForAv(int Av)
@@ -1128,7 +1124,7 @@ namespace Dal
                 {
                     if (ep[GetResourceString(4158)].ToString() == Av.ToString())
                     {
-                        return Convert.ToInt32(ep[GetResourceString(4172)]);
+                        return Convert.ToInt32(ep[GetResourceString(4278)]);
                     }
                 }
             }
