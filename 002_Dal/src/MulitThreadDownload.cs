@@ -7,6 +7,7 @@ using Common;
 using Mode;
 using RestSharp;
 using Method = RestSharp.Method;
+using Interlocked = System.Threading.Interlocked;
 using Thread = System.Threading.Thread;
 
 namespace Dal
@@ -29,7 +30,7 @@ namespace Dal
         public bool isExit;
 
         /// <summary>
-        /// Bytes added across all threads without locking. Retries subtract what they had counted.
+        /// Bytes added across all threads. Retries subtract what they had counted.
         /// </summary>
         public long allDownloadSize;
 
@@ -171,14 +172,17 @@ namespace Dal
             {
                 try
                 {
-                    foreach (FileStream item in fileStreams)
+                    lock (fileStreams)
                     {
-                        try
+                        foreach (FileStream item in fileStreams)
                         {
-                            item.Close();
-                        }
-                        catch
-                        {
+                            try
+                            {
+                                item.Close();
+                            }
+                            catch
+                            {
+                            }
                         }
                     }
                     foreach (Thread item in threads)
@@ -214,7 +218,8 @@ namespace Dal
         /// </summary>
         private void SpeedResetThread()
         {
-            while (!PublicVar.IsExit)
+            // Ends with the download, or with the program.
+            while (!PublicVar.IsExit && !isExit)
             {
                 try
                 {
@@ -521,7 +526,7 @@ namespace Dal
                 {
                     // Each retry first takes back the bytes the failed attempt added to the shared
                     // total, so progress does not count them twice.
-                    allDownloadSize -= downloadLength;
+                    Interlocked.Add(ref allDownloadSize, -downloadLength);
                     downloadLength = 0;
                     FileInfo ff;
                     ff = new FileInfo(path);
@@ -529,7 +534,7 @@ namespace Dal
                     // size counts as already downloaded and is not fetched again.
                     if (ff.Exists && ff.Length == filelength + 1)
                     {
-                        allDownloadSize += ff.Length;
+                        Interlocked.Add(ref allDownloadSize, ff.Length);
                         WriteLog(path + " 已经存在，直接退出");
                         return true;
                     }
@@ -538,7 +543,10 @@ namespace Dal
                     FileStream fs = new FileStream(path, FileMode.Create);
                     // The stream is tracked so that StopDownload can close it while a thread is
                     // still writing.
-                    fileStreams.Add(fs);
+                    lock (fileStreams)
+                    {
+                        fileStreams.Add(fs);
+                    }
                     RestClient client = new RestClient(urls[0]);
                     {
                         client.ReadWriteTimeout = 15000;
@@ -582,7 +590,7 @@ namespace Dal
                                     {
                                         System.Threading.Thread.Sleep(100);
                                     }
-                                    PublicVar.DownLength += iReadLength;
+                                    Interlocked.Add(ref PublicVar.DownLength, iReadLength);
                                 }
                                 // This is a per-instance throttle against oldAllDownloadSize,
                                 // which SpeedResetThread sets to 0 every second.
@@ -590,15 +598,18 @@ namespace Dal
                                 {
                                     System.Threading.Thread.Sleep(100);
                                 }
-                                allDownloadSize += iReadLength;
-                                downloadLength += iReadLength;
                                 try
                                 {
                                     fs.Write(b, 0, iReadLength);
                                 }
                                 catch (Exception)
                                 {
+                                    // Unwritten bytes are not counted; the short piece is fetched
+                                    // again below.
+                                    return;
                                 }
+                                Interlocked.Add(ref allDownloadSize, iReadLength);
+                                downloadLength += iReadLength;
                                 iReadLength = stream.Read(b, 0, readSize);
                             }
                         };
