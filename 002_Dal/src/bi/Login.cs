@@ -119,9 +119,11 @@ namespace Dal.bi
             }
             using (var response = (HttpWebResponse)request.GetResponse())
             {
-                Image img = Image.FromStream(response.GetResponseStream());
-                AddCookie(response.Cookies);
-                return new Bitmap(img);
+                using (Image img = Image.FromStream(response.GetResponseStream()))
+                {
+                    AddCookie(response.Cookies);
+                    return new Bitmap(img);
+                }
             }
         }
 
@@ -191,7 +193,7 @@ namespace Dal.bi
                 {
                     try
                     {
-                        var itt = pp.Split('=');
+                        var itt = pp.Split(new[] { '=' }, 2);
                         itt1 = itt[0].Trim();
                         if (itt1 == GetResourceString(13576) || itt1 == GetResourceString(13592) || itt1 == GetResourceString(13610))
                         {
@@ -276,7 +278,7 @@ namespace Dal.bi
                     {
                         try
                         {
-                            var itt = pp.Split('=');
+                            var itt = pp.Split(new[] { '=' }, 2);
                             itt1 = itt[0].Trim();
                             if (itt1 == GetResourceString(13576) || itt1 == GetResourceString(13592) || itt1 == GetResourceString(13610))
                             {
