@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -11,7 +10,6 @@ namespace Common
 		private static readonly string constSalt = "<salt>";
 		private static readonly string constSecret = "<secret>";
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string Encrypt_AES(string input)
 		{
 			byte[] inbuff = null, salt = null;
@@ -48,7 +46,6 @@ namespace Common
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string Decrypt_AES(string input)
 		{
 			try

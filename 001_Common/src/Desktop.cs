@@ -1,6 +1,5 @@
 using IWshRuntimeLibrary;
 using System;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace Common
@@ -9,7 +8,6 @@ namespace Common
     {
         private readonly string shortcutFileName;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CreateShortCut()
         {
             string desktopPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
@@ -29,7 +27,6 @@ namespace Common
             wshShortcut.Save();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveShortCut()
         {
             string desktopPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
@@ -38,7 +35,6 @@ namespace Common
             System.IO.File.Delete(desktopPath + shortcutFileName);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Desktop()
         {
             shortcutFileName = (string)r52AZ4E1WZbmr1IE47.WuJjrDpeSTI4RPCdNa.D0ZaT7Tjlr(184);

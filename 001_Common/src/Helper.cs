@@ -2,7 +2,6 @@ using Mode;
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Forms;
 
@@ -10,7 +9,6 @@ namespace Common
 {
     public static class Helper
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Boolean DownloadXmlFile(string saveFilePath, Int32 cid)
         {
             try
@@ -29,7 +27,6 @@ namespace Common
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void GetAss(string XmlPath)
         {
 

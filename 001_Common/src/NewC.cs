@@ -19,7 +19,6 @@ using System.Windows.Interop;
 using System.Web;
 using System.Globalization;
 using System.Drawing.Drawing2D;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 namespace Common
@@ -28,7 +27,6 @@ namespace Common
     {
         #region HTTP
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GET_HTTP(string url, string cookie="", bool retError=false)
         {
             var now = DateTime.Now;
@@ -90,7 +88,6 @@ namespace Common
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string POST_HTTP(string url, string PostData, string Cookie,bool retError)
         {
             try
@@ -165,7 +162,6 @@ namespace Common
 
         #region 文本
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetString(string shuju, string tou, string wei, bool pd, int weiyi = 0)
         {
             try
@@ -204,7 +200,6 @@ namespace Common
 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetLastString(string data, string tou, string wei,bool pd,int weiyi)
         {
                 try
@@ -239,7 +234,6 @@ namespace Common
         #endregion
 
         #region B站专用
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int ConvertDateTimeInt(DateTime time)
         {
 
@@ -248,7 +242,6 @@ namespace Common
             return (int)timeSpan.TotalSeconds;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static DateTime GetTime(string timeStamp)
         {
             var time = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
@@ -261,7 +254,6 @@ namespace Common
 
         #region 获得版本号
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetVer(string FilePath)
         {
 
@@ -280,7 +272,6 @@ namespace Common
 
         #region MD5
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetMD5HashFromFile(string fileName, bool retError = false)
         {
             try
@@ -305,13 +296,11 @@ namespace Common
 
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetMd5(string str, bool code)
         {
             return code ? GetMd5Hex(str).ToUpper().Substring(8, 16) : GetMd5Hex(str).ToUpper();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static string GetMd5Hex(string cnt)
         {
             byte[] bytes = Encoding.GetEncoding("utf-8").GetBytes(cnt);
@@ -323,7 +312,6 @@ namespace Common
         #endregion
 
         #region 杀死进程
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void KillProcess(string Name)
         {
             var yunf = Process.GetProcesses();
@@ -346,7 +334,6 @@ namespace Common
 
         #region 设置日志
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetLog(int Av, double P, int Type, string Data)
         {
             while (!PublicVar.IsExit)
@@ -379,7 +366,6 @@ namespace Common
 
         #region 下载文件
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DownFile(string url, string filePath, int maxError = 0, int errorSleepTime = 0)
         {
             int error = 0;
@@ -459,7 +445,6 @@ namespace Common
 
         #region 转换
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ToGB2312(string str)
         {
 
@@ -479,7 +464,6 @@ namespace Common
 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string Get302Url(string Url)
         {
             try
@@ -502,7 +486,6 @@ namespace Common
 
         #region 加密
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static byte[] MakeMD5(byte[] original)
         {
             MD5CryptoServiceProvider hashmd5 = new MD5CryptoServiceProvider();
@@ -514,7 +497,6 @@ namespace Common
             return keyhash;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static byte[] Encrypt(byte[] original, byte[] key)
         {
             TripleDESCryptoServiceProvider des = new TripleDESCryptoServiceProvider
@@ -526,7 +508,6 @@ namespace Common
             return des.CreateEncryptor().TransformFinalBlock(original, 0, original.Length);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static byte[] Decrypt(byte[] encrypted, byte[] key)
         {
 
@@ -542,14 +523,12 @@ namespace Common
 
         #region byte[],string
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static byte[] Encrypt(byte[] original)
         {
             var y = Encoding.Default.GetBytes("key");
             return Encrypt(original, y);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static byte[] Decrypt(byte[] encrypted)
         {
 
@@ -561,7 +540,6 @@ namespace Common
         }
         #endregion
         #region string
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string Encrypt(string original)
         {
             try
@@ -576,27 +554,23 @@ namespace Common
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string Decrypt(string original)
         {
 
             return Decrypt(original, "key", Encoding.Default);
 
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string Decrypt(string original, string key)
         {
 
             return Decrypt(original, key, Encoding.Default);
 
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string Decrypt(string original, Encoding encoding)
         {
             return Decrypt(original, "key", encoding);
 
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string Encrypt(string original, string key)
         {
             try
@@ -610,7 +584,6 @@ namespace Common
                 return error.ToString();
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string Decrypt(string encrypted, string key, Encoding encoding)
         {
             try
@@ -629,7 +602,6 @@ namespace Common
 
         #region 格式化
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string FormatSize(double len)
         {
 
@@ -650,7 +622,6 @@ namespace Common
             return str;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string FormatFileName(string Name)
         {
             Name = HttpUtility.HtmlDecode(Name);
@@ -664,7 +635,6 @@ namespace Common
             return Name;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetFilePath(double P, string Name, string PName, int Av, string Extension, string dirPath = "")
         {
             if (Regex.IsMatch(PName, @"^(P[0-9]+).*"))
@@ -695,7 +665,6 @@ namespace Common
         #region B站专用-获得文件大小
         private static readonly Dictionary<string, long> _dicFileLengths = new Dictionary<string, long>();
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static long GetFileLength(string Url)
         {
             try
@@ -733,7 +702,6 @@ namespace Common
 
         #region 注册协议
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool RegProtocol()
         {
             try
@@ -786,7 +754,6 @@ namespace Common
 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string FormatFileSize(long fileSize)
         {
             if (fileSize < 0)
@@ -814,7 +781,6 @@ namespace Common
 
         #region 随机
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int Get_Rand_Int(int startInt, int endInt)
         {
             Random rnd = new Random(Guid.NewGuid().GetHashCode());
@@ -825,7 +791,6 @@ namespace Common
         #region 处理文件名称函数
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetFileName(BiliPInfo Info)
         {
             if (!Info.Name.Contains(Info.PName))
@@ -843,7 +808,6 @@ namespace Common
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetFileName(double p, string name, string pName)
         {
             if (name.Contains(pName))
@@ -864,7 +828,6 @@ namespace Common
         #endregion
 
         #region 获得合成文件夹
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetTempFilePath(BiliPInfo Pinfo)
         {
             return string.Format(@"{0}\AV{1}.P{2}.{3}.{4}", PublicConfig.TempDir, Pinfo.Av, Pinfo.P, Pinfo.Cid, Pinfo.Type.ToString().ToLower());
@@ -873,7 +836,6 @@ namespace Common
 
         #region 获得地区
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetProvinces(string name)
         {
             string Res;
@@ -906,7 +868,6 @@ namespace Common
         #region 壁纸
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static ImageBrush ImageFileToImageBrush(string filePath, Stretch Stretch = Stretch.UniformToFill)
         {
             FileStream fs = new FileStream(filePath, FileMode.Open);
@@ -936,7 +897,6 @@ namespace Common
 
         #region 解决"用来查找字典值的 key 字典中不存在"异常
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static object GetDicValue(Dictionary<string, object> dic, string key)
         {
             return dic.ContainsKey(key) ? dic[key] : string.Empty;
@@ -948,7 +908,6 @@ namespace Common
         [DllImport("gdi32.dll")]
         private static extern bool DeleteObject(IntPtr hObject);
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static ImageSource ChangeBitmapToImageSource(Bitmap bitmap)
         {
             try
@@ -969,7 +928,6 @@ namespace Common
         /// <summary>
         /// 高内存占用！
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static ImageSource ChangeBitmapToImageSource(string filePath, bool delFile = true)
         {
             var bitmap = System.Drawing.Image.FromFile(filePath) as System.Drawing.Bitmap;
@@ -993,7 +951,6 @@ namespace Common
 
         #region Win XP
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsWinXPSystem()
         {
             return true;
@@ -1002,7 +959,6 @@ namespace Common
 
         #region 格式化秒
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string FormatSecondToHHmmss(int second)
         {
             var res = string.Empty;
@@ -1026,7 +982,6 @@ namespace Common
 
         #region 获得链接图片
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Bitmap GetBytesImage(string Url, bool CutEllipse = false)
         {
             try
@@ -1072,7 +1027,6 @@ namespace Common
 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetFileImage(string Url, bool CutEllipse = false)
         {
             var Client = new RestClient(Url);
@@ -1117,7 +1071,6 @@ namespace Common
 
         #region 获得剩余空间
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static long GetHardDiskSpace(string str_HardDiskName)
         {
             if (str_HardDiskName.Length > 1)
@@ -1137,7 +1090,6 @@ namespace Common
             return totalSize;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static long GetHardDiskFreeSpace(string str_HardDiskName)
         {
             if (str_HardDiskName.Length > 1)
@@ -1160,7 +1112,6 @@ namespace Common
 
         #region 判断保存目录是否合法
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void CheckDownloadDir(string filePath)
         {
             try
@@ -1178,7 +1129,6 @@ namespace Common
         #region 获得IE版本号
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetIEVer()
         {
             try
@@ -1206,7 +1156,6 @@ namespace Common
 
         #region Base64
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetBase64FromImage(Bitmap bmp)
         {
 
@@ -1229,7 +1178,6 @@ namespace Common
         #endregion
 
         #region 解压
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Unzip(string zipPath, string toPath)
         {
 
@@ -1250,7 +1198,6 @@ namespace Common
 
         #region 其他
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetSHA1Hash(string pathName)
         {
             string strResult = "";

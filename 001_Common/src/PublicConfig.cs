@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -140,7 +139,6 @@ namespace Common
         /// </summary>
         public static string FFMPEGFileMD5
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 // The fetch runs only while the cached value is string.Empty. If the fetch itself
@@ -153,7 +151,6 @@ namespace Common
                 return _ffmpegFileMD5;
             }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Setting a non-empty value skips the fetch for later reads.
@@ -378,7 +375,6 @@ namespace Common
         /// </summary>
         public static string BilibiliCookie
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 try
@@ -397,7 +393,6 @@ namespace Common
                 return _bilibiliCookie;
             }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // The in-memory value is updated before the write. If the write fails, later reads
@@ -545,7 +540,6 @@ namespace Common
         /// </summary>
         public static string Random
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 // InvariantCulture keeps "." as the separator, so the two characters removed are
@@ -559,7 +553,6 @@ namespace Common
         /// </summary>
         public static string RandomMinute
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return DateTime.Now.ToString(DecryptString(27162));
@@ -572,7 +565,6 @@ namespace Common
         /// </summary>
         public static string LogData
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 // The text is copied out before the slot is cleared, so the caller still receives
@@ -584,7 +576,6 @@ namespace Common
 
             // The setter never overwrites unread text. It waits until the reader has emptied the
             // slot.
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // When ShowLog is false, the value is dropped and the caller never blocks.

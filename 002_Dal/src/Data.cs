@@ -7,7 +7,6 @@ using System.Web;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using System.Text;
-using System.Runtime.CompilerServices;
 
 namespace Dal
 {
@@ -17,7 +16,6 @@ namespace Dal
         /// Builds one video record from either page HTML or API JSON; when GraphVersion is
         /// non-empty, the part list is left unset on the HTML path and empty on the API path.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static BiliVideo ParseData(string HtmlCode, int Av, bool ApiData = false)
         {
             var videoInfo = new BiliVideo();
@@ -213,13 +211,11 @@ namespace Dal
             return videoInfo;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static object GetValueOrEmpty(Dictionary<string, object> values, object key)
         {
             return values.ContainsKey((string)key) ? values[(string)key] : string.Empty;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static List<BiliPInfo> GetViewPages(Bilibili.BiliVideoView view, BiliVideo videoInfo)
         {
             return (from d in view.List select d.Value).Select(value => new BiliPInfo
@@ -233,7 +229,6 @@ namespace Dal
             }).ToList();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static List<BiliPInfo> GetHtmlPages(string html, BiliVideo videoInfo)
         {
             var videos = new List<BiliPInfo>();
@@ -346,7 +341,6 @@ namespace Dal
             return videos;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static int GetCid(string a, int o, out string s)
         {
             s = "";
@@ -394,7 +388,6 @@ namespace Dal
         /// <summary>
         /// Fills UpImage from the uploader lookup by Mid; any failure leaves UpImage as it was.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void GetUpImage(ref BiliVideo VideoInfo)
         {
             string HtmlCode;
@@ -419,7 +412,6 @@ namespace Dal
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int FormatCID(int cid, BiliVideo videoInfo, Dictionary<string, object> temp)
         {
             int OldCID = cid;
@@ -433,7 +425,6 @@ namespace Dal
             return cid;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static string ResolveStringId(int a)
         {
             return (string)r52AZ4E1WZbmr1IE47.WuJjrDpeSTI4RPCdNa.D0ZaT7Tjlr(a);

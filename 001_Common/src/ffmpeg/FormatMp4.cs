@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 
 using System.Threading;
 using Common;
@@ -57,7 +56,6 @@ namespace Common.ffmpeg
 
 
         /// <param name="_fromFilePath">需要转换的文件</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public FormatMp4(string _fromFilePath)
         {
             voirFilePath = PublicConfig.FFMPEGFilePath;
@@ -96,7 +94,6 @@ namespace Common.ffmpeg
         /// <summary>
         /// 开始转换
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Start()
         {
             Thread tt = new Thread(ThreadKiss123_KISSTHREADobject);
@@ -104,7 +101,6 @@ namespace Common.ffmpeg
             tt.Start();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void ThreadKiss123_KISSTHREADobject()
         {
             //001转换视频为mp4
@@ -147,7 +143,6 @@ namespace Common.ffmpeg
         /// <summary>
         /// //读取转换进度
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void progressKiss123_KISSTHREADobject()
         {
             while (!isComplete)
@@ -191,7 +186,6 @@ namespace Common.ffmpeg
         /// 将最后的文件做详细确定 并移动文件 <br />
         /// 1.判断文件是否存在
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void DoTheMp4File()
         {
             // Runs once the converter has exited; the flag makes any later call do nothing.
@@ -221,7 +215,6 @@ namespace Common.ffmpeg
         /// </summary>
         /// <param name="timeString"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private long GetLongTime(string timeString)
         {
             // Prefixes the epoch date so a bare hh:mm:ss string parses as a DateTime on

@@ -13,7 +13,6 @@ using System.Collections;
 using System.Drawing.Imaging;
 using System.Diagnostics;
 using System.Linq;
-using System.Runtime.CompilerServices;
 
 namespace Dal.bi
 {
@@ -478,7 +477,6 @@ namespace Dal.bi
         /// <summary>
         /// CK存储
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static void CKClear()
         {
             try
