@@ -62,14 +62,12 @@ namespace Common.ffmpeg
 			try
 			{
 				process.StartInfo.FileName = ffmpegPath;
-				process.StartInfo.Arguments = string.Concat(new string[5]
-				{
+				process.StartInfo.Arguments = string.Concat(
 					GetString(91768),
 					fromFilePath,
 					GetString(25034),
 					toFilePath,
-					GetString(25060)
-				});
+					GetString(25060));
 				process.StartInfo.UseShellExecute = false;
 				process.StartInfo.CreateNoWindow = true;
 				process.StartInfo.RedirectStandardError = true;
@@ -90,7 +88,7 @@ namespace Common.ffmpeg
 			catch (Exception ex)
 			{
 				// Marks completion too, so handlerProgress stops looping after a failure.
-				isComplete = (isError = true);
+				isComplete = isError = true;
 				errStr = ex.Message;
 			}
 		}
@@ -115,13 +113,12 @@ namespace Common.ffmpeg
 						matchCollection = Regex.Matches(item.ToLower(), GetString(91606));
 						if (matchCollection.Count > 0)
 						{
-							long num = getTimeStamp(matchCollection[0].Groups[2].Value);
+							long seconds = getTimeStamp(matchCollection[0].Groups[2].Value);
 							// If no duration line has been seen yet, totalTime is 0 and the float
 							// division gives Infinity or NaN instead of throwing.
-							progress = (float)num / (float)totalTime * 100f;
-							this.progressStr = string.Format(GetString(91672), num, totalTime, progress);
-							bool flag3 = matchCollection[0].ToString().Contains(GetString(91708));
-							if (flag3)
+							progress = (float)seconds / totalTime * 100f;
+							this.progressStr = string.Format(GetString(91672), seconds, totalTime, progress);
+							if (matchCollection[0].ToString().Contains(GetString(91708)))
 							{
 								// Completion can be reached here and again after WaitForExit; the
 								// isComplete guard makes the second call return at once.

@@ -46,19 +46,19 @@ namespace Common.ffmpeg
         /// <summary>
         /// FFMPEG执行文件
         /// </summary>
-        private readonly string voirFilePath;
+        private readonly string ffmpegPath;
 
         private long totalSeconds = 0;
 
         // other process
-        private System.Diagnostics.Process aProcess = new Process();
+        private Process aProcess = new Process();
 
 
 
         /// <param name="_fromFilePath">需要转换的文件</param>
         public FormatMp4(string _fromFilePath)
         {
-            voirFilePath = PublicConfig.FFMPEGFilePath;
+            ffmpegPath = PublicConfig.FFMPEGFilePath;
 
             totalSeconds = 0;
 
@@ -83,7 +83,7 @@ namespace Common.ffmpeg
         /// <returns></returns>
         private string tsToMP4ArgumentsStr(List<string> _fromFile)
         {
-            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            StringBuilder sb = new StringBuilder();
             foreach (string item in _fromFile)
             {
                 sb.Append(" -i \"" + item + "\"");
@@ -96,18 +96,18 @@ namespace Common.ffmpeg
         /// </summary>
         public void Start()
         {
-            Thread tt = new Thread(ThreadKiss123_KISSTHREADobject);
-            tt.IsBackground = true;
-            tt.Start();
+            Thread thread = new Thread(ConvertThread);
+            thread.IsBackground = true;
+            thread.Start();
         }
 
-        private void ThreadKiss123_KISSTHREADobject()
+        private void ConvertThread()
         {
-            //001转换视频为mp4
+            //转换视频为mp4
             NewC.CheckDownloadDir(toFilePath);
             try
             {
-                aProcess.StartInfo.FileName = voirFilePath;
+                aProcess.StartInfo.FileName = ffmpegPath;
 
                 // Paths are wrapped in quotes so names containing spaces reach the converter as
                 // single arguments.
@@ -122,7 +122,7 @@ namespace Common.ffmpeg
                 aProcess.Start();//启动进程
 
                 //转换线程(用来实时读取转换进度)
-                Thread thread = new Thread(progressKiss123_KISSTHREADobject);
+                Thread thread = new Thread(ReadProgress);
                 thread.IsBackground = true;
                 thread.Start();
 
@@ -143,7 +143,7 @@ namespace Common.ffmpeg
         /// <summary>
         /// //读取转换进度
         /// </summary>
-        private void progressKiss123_KISSTHREADobject()
+        private void ReadProgress()
         {
             while (!isComplete)
             {
@@ -169,7 +169,7 @@ namespace Common.ffmpeg
                             // Until a "duration:" line has been read, totalSeconds is still 0 and
                             // this float division yields infinity or NaN instead of throwing. With
                             // a duration of 90 s and time=45 s the result is 50.
-                            progress = (float)nowSeconds / (float)totalSeconds * 100f;
+                            progress = (float)nowSeconds / totalSeconds * 100f;
 
                             progressStr = string.Format("正在转换：{0}/{1} 进度：{2}%", nowSeconds, totalSeconds, progress);
                         }
@@ -223,8 +223,7 @@ namespace Common.ffmpeg
             timeString = "1970-01-01 " + timeString;
             DateTime time = Convert.ToDateTime(timeString);
             // The time of day is the second count, whatever the machine's time zone.
-            long result = (long)time.TimeOfDay.TotalSeconds;
-            return result;
+            return (long)time.TimeOfDay.TotalSeconds;
         }
     }
 

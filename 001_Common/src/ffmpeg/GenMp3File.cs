@@ -15,8 +15,8 @@ namespace Common.ffmpeg
     private readonly string _from;
     private readonly string _save;
     private readonly string exeFilePath;
-    private long durtionSeconds;
-    private readonly Process proces = new System.Diagnostics.Process();
+    private long durationSeconds;
+    private readonly Process process = new Process();
 
 
     public GenMp3File(string fromFilePath, string saveFilePath)
@@ -24,25 +24,23 @@ namespace Common.ffmpeg
       this._from = fromFilePath;
       this._save = saveFilePath;
       this.exeFilePath = PublicConfig.FFMPEGFilePath;
-      return;
     }
 
 
     public void Start()
     {
-      Thread t = new Thread(Fun);
+      Thread t = new Thread(ConvertThread);
       t.IsBackground = true;
       t.Start();
-      return;
     }
 
 
-    private void Fun()
+    private void ConvertThread()
     {
       NewC.CheckDownloadDir(this._save);
       try
       {
-        this.proces.StartInfo.FileName = this.exeFilePath;
+        this.process.StartInfo.FileName = this.exeFilePath;
 
         string arg = "";
 
@@ -50,20 +48,19 @@ namespace Common.ffmpeg
 
         arg += $" -vn -ar 44100 -ac 2 -ab 192 -f mp3  \"{this._save}\"";
 
-        this.proces.StartInfo.Arguments = arg;
-        this.proces.StartInfo.UseShellExecute = false;
-        this.proces.StartInfo.CreateNoWindow = true;
-        this.proces.StartInfo.RedirectStandardError = true;
-        this.proces.Start();
-        Thread t = new Thread(fun2);
+        this.process.StartInfo.Arguments = arg;
+        this.process.StartInfo.UseShellExecute = false;
+        this.process.StartInfo.CreateNoWindow = true;
+        this.process.StartInfo.RedirectStandardError = true;
+        this.process.Start();
+        Thread t = new Thread(ReadProgress);
         t.IsBackground = true;
         t.Start();
-        this.proces.WaitForExit();
+        this.process.WaitForExit();
         // The reader must have seen the source's duration line before the streams are closed.
         t.Join();
-        this.proces.Close();
-        bool success = isCreateSuccess(out long size);
-        if (success)
+        this.process.Close();
+        if (isCreateSuccess(out long duration))
         {
           this.progress = 100;
           this.isComplete = true;
@@ -72,31 +69,29 @@ namespace Common.ffmpeg
         {
           // The {size} placeholder receives the source duration and {dur} receives the output
           // duration.
-          this.errStr = Language.GetMsg("FFMPEG执行失败：").Replace("{size}", this.durtionSeconds.ToString()).Replace("{dur}", size.ToString());
+          this.errStr = Language.GetMsg("FFMPEG执行失败：").Replace("{size}", this.durationSeconds.ToString()).Replace("{dur}", duration.ToString());
           this.isError = true;
           this.isComplete = true;
         }
-        return;
       }
       catch (Exception e)
       {
         this.isError = true;
         this.isComplete = true;
-        this.errStr = e.Message.ToString();
+        this.errStr = e.Message;
       }
-      return;
     }
 
 
-    private void fun2()
+    private void ReadProgress()
     {
-      // Runs until the encoder's stderr ends, or until Fun sets isComplete.
+      // Runs until the encoder's stderr ends, or until ConvertThread sets isComplete.
       while (!this.isComplete)
       {
         try
         {
           // Reads the encoder's stderr line by line, up to its end.
-          string s = this.proces.StandardError.ReadLine();
+          string s = this.process.StandardError.ReadLine();
           if (s == null)
           {
             break;
@@ -106,16 +101,16 @@ namespace Common.ffmpeg
           var mc = Regex.Matches(s.ToLower(), @"duration: (\d\d:\d\d:\d\d.\d\d)");
           if (mc.Count > 0)
           {
-            this.durtionSeconds = Date2Utc(mc[0].Groups[1].Value);
+            this.durationSeconds = GetSeconds(mc[0].Groups[1].Value);
           }
           mc = Regex.Matches(s.ToLower(), @"(time=)(\d\d:\d\d:\d\d.\d\d)");
           if (mc.Count > 0)
           {
-            long b = Date2Utc(mc[0].Groups[2].Value);
-            // Until a duration line has been read, durtionSeconds is zero and this division does
+            long seconds = GetSeconds(mc[0].Groups[2].Value);
+            // Until a duration line has been read, durationSeconds is zero and this division does
             // not yield a usable percentage.
-            this.progress = (float)b / (float)this.durtionSeconds * 100;
-            this.progressStr = $"{b}/{this.durtionSeconds}={this.progress}";
+            this.progress = (float)seconds / this.durationSeconds * 100;
+            this.progressStr = $"{seconds}/{this.durationSeconds}={this.progress}";
           }
         }
         catch
@@ -123,22 +118,21 @@ namespace Common.ffmpeg
         }
         Thread.Sleep(10);
       }
-      return;
     }
 
 
-    private bool isCreateSuccess(out long size)
+    private bool isCreateSuccess(out long duration)
     {
-      size = GetSaveDuration();
+      duration = GetSaveDuration();
       // A zero or negative duration on either side means a length could not be read, and the check
       // passes rather than failing the conversion.
-      if (size <= 0 || this.durtionSeconds <= 0)
+      if (duration <= 0 || this.durationSeconds <= 0)
       {
         return true;
       }
       // Fails only when the output is under 70% of the source length, e.g. 60 of 100 seconds is
       // 60% and fails, 70 of 100 passes.
-      return !((float)size / (float)this.durtionSeconds * 100 < 70);
+      return !((float)duration / this.durationSeconds * 100 < 70);
     }
 
 
@@ -146,26 +140,26 @@ namespace Common.ffmpeg
     {
       try
       {
-        this.proces.StartInfo.FileName = this.exeFilePath;
-        this.proces.StartInfo.Arguments = $" -i \"{this._save}\"";
+        this.process.StartInfo.FileName = this.exeFilePath;
+        this.process.StartInfo.Arguments = $" -i \"{this._save}\"";
 
-        this.proces.StartInfo.UseShellExecute = false;
-        this.proces.StartInfo.CreateNoWindow = true;
-        this.proces.StartInfo.RedirectStandardError = true;
-        // Reuses the same Process object, which Fun closed before calling this, to probe the
-        // output file's duration.
-        this.proces.Start();
+        this.process.StartInfo.UseShellExecute = false;
+        this.process.StartInfo.CreateNoWindow = true;
+        this.process.StartInfo.RedirectStandardError = true;
+        // Reuses the same Process object, which ConvertThread closed before calling this, to
+        // probe the output file's duration.
+        this.process.Start();
         // The log is read to its end first, so a long one cannot fill the pipe and stall ffmpeg.
-        string s = proces.StandardError.ReadToEnd();
-        this.proces.WaitForExit();
+        string s = process.StandardError.ReadToEnd();
+        this.process.WaitForExit();
         //Duration: 00:00:05.57, start: 0.000000, bitrate: 128 kb/s
         var mc = Regex.Matches(s.ToLower(), @"duration: (\d\d:\d\d:\d\d.\d\d)");
-        long size = 0;
+        long duration = 0;
         if (mc.Count > 0)
         {
-          size = Date2Utc(mc[0].Groups[1].Value);
+          duration = GetSeconds(mc[0].Groups[1].Value);
         }
-        return size;
+        return duration;
       }
       catch
       {
@@ -174,7 +168,7 @@ namespace Common.ffmpeg
     }
 
 
-    private long Date2Utc(string s)
+    private long GetSeconds(string s)
     {
       // The time of day is the second count, whatever the machine's time zone.
       DateTime dt = Convert.ToDateTime($"1970-01-01 {s}");

@@ -17,7 +17,6 @@ namespace Common.ffmpeg
     /// </summary>
     public class MergeVideo
     {
-        //是否
         public bool isComplete, isExit, isError;
 
         /// <summary>
@@ -54,9 +53,7 @@ namespace Common.ffmpeg
             errStr = "";
             progressStr = "";
             _files = new List<string>();
-            _listFileName = "";
             _ffmpegPath = PublicConfig.FFMPEGFilePath;
-            this._length = 0;
             process = new Process();
             _listFileName = _fromFilePath;
             _saveFile = _saveFilePath;
@@ -78,7 +75,6 @@ namespace Common.ffmpeg
         {
             errStr = "";
             progressStr = "";
-            this._files = new List<string>();
             _listFileName = "";
             _ffmpegPath = PublicConfig.FFMPEGFilePath;
             _length = 0;
@@ -116,18 +112,18 @@ namespace Common.ffmpeg
         /// <summary>
         ///     将文件列表转换成文本
         /// </summary>
-        /// <param name="d"></param>
+        /// <param name="files"></param>
         /// <returns></returns>
-        private string ConvertFilesList2Text(List<string> d)
+        private string ConvertFilesList2Text(List<string> files)
         {
-            var o = new StringBuilder();
-            foreach (var file in d)
+            var text = new StringBuilder();
+            foreach (var file in files)
             {
                 // Each entry is written as a line of the form file 'path', one per file.
-                o.Append("file \'" + file + "\'" + Environment.NewLine);
+                text.Append("file \'" + file + "\'" + Environment.NewLine);
             }
 
-            return o.ToString();
+            return text.ToString();
         }
 
         public void Start()
@@ -136,20 +132,18 @@ namespace Common.ffmpeg
             // Start returns at once.
             if (_videoAndAudio)
             {
-                var o = true;
                 // A background thread does not keep the process alive after the form closes.
-                new Thread(workThread) {IsBackground = o}.Start();
+                new Thread(MergeInputsThread) {IsBackground = true}.Start();
                 return;
             }
             else
             {
-                var o = true;
-                new Thread(WorkThread2) {IsBackground = o}.Start();
+                new Thread(JoinListThread) {IsBackground = true}.Start();
             }
         }
 
         //简单的将文件列表转换之后合并，只适用于flv
-        private void WorkThread2()
+        private void JoinListThread()
         {
             NewC.CheckDownloadDir(_saveFile);
             try
@@ -182,25 +176,25 @@ namespace Common.ffmpeg
         }
 
         //将多个输入文件合并为一个文件
-        private void workThread()
+        private void MergeInputsThread()
         {
             var retryCount = 0;
             while (true)
             {
                 NewC.CheckDownloadDir(_saveFile);
                 //开始合并文件
-                var temp = "";
+                var arguments = "";
                 foreach (var file in _files)
-                    temp += " -i \"" + file + "\"";
+                    arguments += " -i \"" + file + "\"";
                 // A one-second silent stereo source at 22050 Hz from lavfi is added as the last
                 // input, after all the files.
-                temp += " -f lavfi -i anullsrc=sample_rate=22050:channel_layout=stereo:duration=1 \"" +
+                arguments += " -f lavfi -i anullsrc=sample_rate=22050:channel_layout=stereo:duration=1 \"" +
                         _outputFile + "\"";
                 try
                 {
                     var info = process.StartInfo;
                     info.FileName = _ffmpegPath;
-                    info.Arguments = temp;
+                    info.Arguments = arguments;
                     info.UseShellExecute = false;
                     info.CreateNoWindow = true;
                     info.RedirectStandardError = true;
@@ -241,14 +235,14 @@ namespace Common.ffmpeg
                 {
                     // Any read or parse failure on a line is swallowed, and the loop simply tries
                     // the next line.
-                    var temp = process.StandardError.ReadLine();
+                    var line = process.StandardError.ReadLine();
 
                     //获取时间位置
-                    var captures = Regex.Matches(temp.ToLower(), "(?<=\\btime=)([0-9.]+)(?=\\b)");
+                    var captures = Regex.Matches(line.ToLower(), "(?<=\\btime=)([0-9.]+)(?=\\b)");
                     if (captures.Count == 0)
                     {
                         //检测是否已经退出
-                        captures = Regex.Matches(temp.ToLower(), "exiting normally");
+                        captures = Regex.Matches(line.ToLower(), "exiting normally");
                         // Seeing "exiting normally" on a line without a time value also ends the
                         // merge.
                         if (captures.Count > 0)
