@@ -12,12 +12,9 @@ namespace Common
 
 		public static string Encrypt_AES(string input)
 		{
-			byte[] inbuff = null, salt = null;
-			var aes = default(AesManaged);
-
-			inbuff = Encoding.UTF8.GetBytes(input);
-			salt = Encoding.UTF8.GetBytes(constSalt);
-			aes = new AesManaged();
+			byte[] inbuff = Encoding.UTF8.GetBytes(input);
+			byte[] salt = Encoding.UTF8.GetBytes(constSalt);
+			var aes = new AesManaged();
 
 			var rfc = new Rfc2898DeriveBytes(constSecret, salt);
 
@@ -26,8 +23,6 @@ namespace Common
 
 			aes.Key = rfc.GetBytes(aes.KeySize / 8);
 			aes.IV = rfc.GetBytes(aes.BlockSize / 8);
-
-			string result = String.Empty;
 
 			var objICryptoTransform = aes.CreateEncryptor();
 
@@ -41,8 +36,7 @@ namespace Common
 
 				byte[] encbuff = memstream.ToArray();
 
-				result = Convert.ToBase64String(encbuff);
-				return result;
+				return Convert.ToBase64String(encbuff);
 			}
 		}
 
@@ -52,12 +46,9 @@ namespace Common
 			{
 				if (input.Length > 10)
 				{
-					byte[] enbuff = null, salt = null;
-					AesManaged aes = default(AesManaged);
-
-					enbuff = Convert.FromBase64String(input);
-					salt = Encoding.UTF8.GetBytes(constSalt);
-					aes = new AesManaged();
+					byte[] enbuff = Convert.FromBase64String(input);
+					byte[] salt = Encoding.UTF8.GetBytes(constSalt);
+					AesManaged aes = new AesManaged();
 
 					var rfc = new Rfc2898DeriveBytes(constSecret, salt);
 
@@ -81,9 +72,7 @@ namespace Common
 
 						var decbuffer = msdecrypt.ToArray();
 
-						var decipher = Encoding.UTF8.GetString(decbuffer, 0, decbuffer.Length);
-
-						return decipher;
+						return Encoding.UTF8.GetString(decbuffer, 0, decbuffer.Length);
 					}
 				}
 				else

@@ -17,45 +17,39 @@ namespace Common
             {
                 // Builds the key as "[type][av]", so one entry exists per type and av pair and a
                 // repeat overwrites its value.
-                string b = string.Format("[{0}][{1}]", type, av);
+                string key = string.Format("[{0}][{1}]", type, av);
 
-                bool createKey = !PublicVar.Histroy.ContainsKey(b);
-
-                if (createKey)
+                if (!PublicVar.Histroy.ContainsKey(key))
                 {
-                    PublicVar.Histroy.Add(b, value);
+                    PublicVar.Histroy.Add(key, value);
                 }
-                else PublicVar.Histroy[b] = value;
+                else PublicVar.Histroy[key] = value;
 
                 // Removes every copy of the key before putting it back at the front, so a re-added
                 // entry moves to position 0.
-                bool existsKey = PublicVar.HistoryList.Remove(b);
+                bool existsKey = PublicVar.HistoryList.Remove(key);
 
                 while (existsKey)
                 {
-                    existsKey = PublicVar.HistoryList.Remove(b);
+                    existsKey = PublicVar.HistoryList.Remove(key);
                 }
 
-                PublicVar.HistoryList.Insert(0, b);
+                PublicVar.HistoryList.Insert(0, key);
 
-                var existsValue = PublicVar.HistoryList.Contains(value);
-
-                if (existsValue)
+                if (PublicVar.HistoryList.Contains(value))
                 {
                     PublicVar.HistoryList.Remove(value);
                 }
 
                 // At most one entry is dropped per call, so the list stays capped at 100 only when
                 // it was at or under 100 before.
-                bool overCount = PublicVar.HistoryList.Count > 100;
-
-                if (overCount)
+                if (PublicVar.HistoryList.Count > 100)
                 {
                     // Removes the oldest key from both collections so the dictionary never keeps a
                     // value for a key no longer listed.
-                    string removeB = PublicVar.HistoryList[PublicVar.HistoryList.Count - 1];
-                    PublicVar.Histroy.Remove(removeB);
-                    PublicVar.HistoryList.Remove(removeB);
+                    string oldestKey = PublicVar.HistoryList[PublicVar.HistoryList.Count - 1];
+                    PublicVar.Histroy.Remove(oldestKey);
+                    PublicVar.HistoryList.Remove(oldestKey);
                 }
 
                 SaveHistory();
@@ -87,15 +81,15 @@ namespace Common
         {
             try
             {
-                string json1 = JsonToDictionary.ObjectToJson(PublicVar.Histroy);
+                string historyJson = JsonToDictionary.ObjectToJson(PublicVar.Histroy);
 
                 // Writes the values file and then the order file; if the first write fails, the
                 // second is skipped too.
-                System.IO.File.WriteAllText(PublicConfig.HistoryPath, json1, Encoding.UTF8);
+                System.IO.File.WriteAllText(PublicConfig.HistoryPath, historyJson, Encoding.UTF8);
 
-                string json = JsonToDictionary.ObjectToJson(PublicVar.HistoryList);
+                string listJson = JsonToDictionary.ObjectToJson(PublicVar.HistoryList);
 
-                System.IO.File.WriteAllText(PublicConfig.HistoryListPath, json, Encoding.UTF8);
+                System.IO.File.WriteAllText(PublicConfig.HistoryListPath, listJson, Encoding.UTF8);
             }
             catch { }
         }

@@ -48,13 +48,10 @@ namespace Common
                 // Every lookup falls back to the zh-cn table.
                 string fallback = "zh-cn";
 
-                bool createKey = !dcAll.ContainsKey(PublicConfig.Language);
-
                 // An unknown language code reads straight from zh-cn.
-                if (createKey) return dcAll[fallback][Key].Replace("\\r\\n", "\r\n");
+                if (!dcAll.ContainsKey(PublicConfig.Language)) return dcAll[fallback][Key].Replace("\\r\\n", "\r\n");
 
-                bool containsKey = dcAll[PublicConfig.Language].ContainsKey(Key);
-                if (containsKey) return dcAll[PublicConfig.Language][Key].Replace("\\r\\n", "\r\n");
+                if (dcAll[PublicConfig.Language].ContainsKey(Key)) return dcAll[PublicConfig.Language][Key].Replace("\\r\\n", "\r\n");
 
                 return dcAll[fallback][Key].Replace("\\r\\n", "\r\n");
             }
@@ -104,8 +101,7 @@ namespace Common
                             Dictionary<string, string> tmpDic = JsonToDictionary.JsonToObject<Dictionary<string, string>>(json);
                             foreach (string tmpKey in tmpDic.Keys)
                             {
-                                bool containsKey = dcAll[lang].ContainsKey(tmpKey);
-                                if (!containsKey) continue;
+                                if (!dcAll[lang].ContainsKey(tmpKey)) continue;
                                 dcAll[lang][tmpKey] = tmpDic[tmpKey];
                             }
                         }

@@ -32,8 +32,6 @@ namespace Common
             var now = DateTime.Now;
             try
             {
-                string HTTP_Cookies = cookie;
-
                 RestClient rClient = new RestClient(url);
                 rClient.UserAgent = PublicConfig.HTTP_UserAgent;
                 rClient.ReadWriteTimeout = 15 * 1000;
@@ -49,18 +47,17 @@ namespace Common
                 }
                 #endregion
 
-                if (HTTP_Cookies != "")
+                if (cookie != "")
                 {
-                    var item = HTTP_Cookies.Split(';');
+                    var item = cookie.Split(';');
                     foreach (var i in item)
                     {
                         try
                         {
                             var data = i.Split(new[] { '=' }, 2);
-                            var n = data[0];
-                            if (!n.Contains("expires"))
+                            if (!data[0].Contains("expires"))
                             {
-                                rRequest.AddCookie(data[0].Trim().ToString(), data[1].Trim().ToString());
+                                rRequest.AddCookie(data[0].Trim(), data[1].Trim());
                             }
 
                         }
@@ -122,7 +119,7 @@ namespace Common
                         try
                         {
                             string[] a = item.Split(new[] { '=' }, 2);
-                            rRequest.AddCookie(a[0].Trim().ToString(), a[1].Trim().ToString());
+                            rRequest.AddCookie(a[0].Trim(), a[1].Trim());
                         }
                         catch
                         {
@@ -193,8 +190,7 @@ namespace Common
                     }
                 }
 
-                string v = Res.Replace("</div>","").Replace("<!DOCTYPE","");
-                return v;
+                return Res.Replace("</div>","").Replace("<!DOCTYPE","");
             }
             catch { return ""; }
 
@@ -204,8 +200,7 @@ namespace Common
         {
                 try
                 {
-                    bool Flag = tou == string.Empty;
-                    if (Flag) { tou = "<!DOCTYPE"; }
+                    if (tou == string.Empty) { tou = "<!DOCTYPE"; }
                     if (wei == string.Empty) { wei = "</div>"; }
                     string Res;
 
@@ -225,8 +220,7 @@ namespace Common
                         }
 
                     }
-                    string v = Res.Replace("</div>", "").Replace("<!DOCTYPE", "");
-                    return v;
+                    return Res.Replace("</div>", "").Replace("<!DOCTYPE", "");
                 }
                 catch { return ""; }
 
@@ -247,8 +241,7 @@ namespace Common
             var time = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
             var Ticks = long.Parse(timeStamp + "0000000");
             var timeSpan = new TimeSpan(Ticks);
-            var FinalTime = time.Add(timeSpan);
-            return FinalTime;
+            return time.Add(timeSpan);
         }
         #endregion
 
@@ -306,24 +299,23 @@ namespace Common
             byte[] bytes = Encoding.GetEncoding("utf-8").GetBytes(cnt);
             MD5 md5 = new MD5CryptoServiceProvider();
             byte[] hash = md5.ComputeHash(bytes);
-            string result = hash.Aggregate(string.Empty, (current, item) => current + item.ToString("x2"));
-            return result;
+            return hash.Aggregate(string.Empty, (current, item) => current + item.ToString("x2"));
         }
         #endregion
 
         #region 杀死进程
         public static void KillProcess(string Name)
         {
-            var yunf = Process.GetProcesses();
-            for (int i = 0; i < yunf.Length; i++)
+            var processes = Process.GetProcesses();
+            for (int i = 0; i < processes.Length; i++)
             {
-                var x = yunf[i];
+                var process = processes[i];
                 try
                 {
-                    if (x.ProcessName.ToLower().Contains(Name.ToLower()))
+                    if (process.ProcessName.ToLower().Contains(Name.ToLower()))
                     {
 
-                        x.Kill();
+                        process.Kill();
 
                     }
                 }
@@ -471,7 +463,7 @@ namespace Common
                 var Request = (HttpWebRequest)WebRequest.Create(Url);
                 Request.Referer = Url;
                 Request.AllowAutoRedirect = false;
-                using (var Response = (WebResponse)Request.GetResponse())
+                using (var Response = Request.GetResponse())
                 {
                     var TURL = Response.Headers["Location"];
                     return TURL ?? string.Empty;
@@ -490,11 +482,7 @@ namespace Common
         {
             MD5CryptoServiceProvider hashmd5 = new MD5CryptoServiceProvider();
 
-            byte[] keyhash = hashmd5.ComputeHash(original);
-
-            hashmd5 = null;
-
-            return keyhash;
+            return hashmd5.ComputeHash(original);
         }
 
         public static byte[] Encrypt(byte[] original, byte[] key)
@@ -617,9 +605,7 @@ namespace Common
                 i++;
             }
 
-            var str = string.Format("{0:f2}{1}", len, UNITS[i]);
-
-            return str;
+            return string.Format("{0:f2}{1}", len, UNITS[i]);
         }
 
         public static string FormatFileName(string Name)
@@ -655,9 +641,7 @@ namespace Common
             {
                 PName = PName.Substring(0, 40);
             }
-            var res = String.Format("{0}{5}{1}{2}{3}{4}", string.IsNullOrEmpty(dirPath) ? PublicConfig.DownloadDir : dirPath, GetFileName(P, Name, PName), Av, P, Extension, Path.DirectorySeparatorChar);
-
-            return res;
+            return String.Format("{0}{5}{1}{2}{3}{4}", string.IsNullOrEmpty(dirPath) ? PublicConfig.DownloadDir : dirPath, GetFileName(P, Name, PName), Av, P, Extension, Path.DirectorySeparatorChar);
 
         }
         #endregion
@@ -729,7 +713,7 @@ namespace Common
         public static bool FfmpegIsReady()
         {
 
-            string v = GetMD5HashFromFile(PublicConfig.FFMPEGFilePath).ToUpper();
+            string md5 = GetMD5HashFromFile(PublicConfig.FFMPEGFilePath).ToUpper();
             if (!File.Exists(PublicConfig.FFMPEGFilePath))
             {
 
@@ -737,9 +721,7 @@ namespace Common
             }
             else
             {
-                bool cd = v == string.Empty;
-
-                return !cd && v == PublicConfig.FFMPEGFileMD5.ToUpper();
+                return md5 != string.Empty && md5 == PublicConfig.FFMPEGFileMD5.ToUpper();
             }
         }
         #endregion
@@ -999,15 +981,15 @@ namespace Common
                     return new Bitmap(0, 0);
                 }
                 var Ms = new MemoryStream(Buff);
-                var TitleSize = Image.FromStream(Ms);
+                var SourceImage = Image.FromStream(Ms);
                 if (CutEllipse)
                 {
-                    var Size = new System.Drawing.Size(TitleSize.Width, TitleSize.Height);
-                    Rectangle rect = new Rectangle(0, 0, TitleSize.Width, TitleSize.Height);
+                    var Size = new System.Drawing.Size(SourceImage.Width, SourceImage.Height);
+                    Rectangle rect = new Rectangle(0, 0, SourceImage.Width, SourceImage.Height);
                     var TitleBitmap = new Bitmap(Size.Width, Size.Height);
                     using (Graphics g = Graphics.FromImage(TitleBitmap))
                     {
-                        using (TextureBrush tb = new TextureBrush(TitleSize, WrapMode.Clamp, rect))
+                        using (TextureBrush tb = new TextureBrush(SourceImage, WrapMode.Clamp, rect))
                         {
                             tb.ScaleTransform((float)TitleBitmap.Width / rect.Width,
                                 (float)TitleBitmap.Height / rect.Height);
@@ -1044,15 +1026,15 @@ namespace Common
             }
 
             var Ms = new MemoryStream(Buff);
-            var TitleSize = Image.FromStream(Ms);
+            var SourceImage = Image.FromStream(Ms);
             if (CutEllipse)
             {
-                var Size = new System.Drawing.Size(TitleSize.Width, TitleSize.Height);
-                Rectangle rect = new Rectangle(0, 0, TitleSize.Width, TitleSize.Height);
+                var Size = new System.Drawing.Size(SourceImage.Width, SourceImage.Height);
+                Rectangle rect = new Rectangle(0, 0, SourceImage.Width, SourceImage.Height);
                 var TitleBitmap = new Bitmap(Size.Width, Size.Height);
                 using (Graphics g = Graphics.FromImage(TitleBitmap))
                 {
-                    using (TextureBrush tb = new TextureBrush(TitleSize, WrapMode.Clamp, rect))
+                    using (TextureBrush tb = new TextureBrush(SourceImage, WrapMode.Clamp, rect))
                     {
                         tb.ScaleTransform((float)TitleBitmap.Width / rect.Width,
                             (float)TitleBitmap.Height / rect.Height);
@@ -1063,7 +1045,7 @@ namespace Common
                 TitleBitmap.Save(Path);
                 return Path;
             }
-            TitleSize.Save(Path);
+            SourceImage.Save(Path);
             return Path;
 
         }
@@ -1135,14 +1117,14 @@ namespace Common
             {
                 string subKey = Process.GetCurrentProcess().ProcessName + ".exe";
                 RegistryKey localKey = Registry.CurrentUser;
-                RegistryKey registryKey2 = localKey.OpenSubKey(@"Software\Microsoft\Internet Explorer\Main\FeatureControl\FEATURE_BROWSER_EMULATION", RegistryKeyPermissionCheck.ReadWriteSubTree);
-                if (registryKey2 == null)
+                RegistryKey registryKey = localKey.OpenSubKey(@"Software\Microsoft\Internet Explorer\Main\FeatureControl\FEATURE_BROWSER_EMULATION", RegistryKeyPermissionCheck.ReadWriteSubTree);
+                if (registryKey == null)
                 {
                     return;
                 }
                 try
                 {
-                    registryKey2.SetValue(subKey, 0x270f);
+                    registryKey.SetValue(subKey, 0x270f);
                     localKey.Close();
                 }
                 catch (Exception exception)
@@ -1167,8 +1149,7 @@ namespace Common
                 ms.Position = 0;
                 ms.Read(arr, 0, (int)ms.Length);
                 ms.Close();
-                var base64Str = Convert.ToBase64String(arr);
-                return base64Str;
+                return Convert.ToBase64String(arr);
             }
             catch (Exception)
             {

@@ -624,7 +624,7 @@ namespace Common
             ShowLog = File.Exists(Application.StartupPath + DecryptString(27314));
             // Chooses between two values by OS major version. Major version 6 and above covers
             // Windows Vista and later, and anything older gets the second value.
-            HttpProt = Convert.ToInt32(Environment.OSVersion.Version.Major) >= 6 ? DecryptString(23384) : DecryptString(23398);
+            HttpProt = Environment.OSVersion.Version.Major >= 6 ? DecryptString(23384) : DecryptString(23398);
             DownloadDir = Application.StartupPath + DecryptString(27342);
             TempDir = Application.StartupPath + DecryptString(27364);
             ImgTempDir = TempDir + DecryptString(27378);
@@ -706,8 +706,7 @@ namespace Common
             CloseFIPSFileLength = 11264;
             // The suffix here is a fresh System.Random value, not the PublicVar.Random used by the
             // Random property.
-            string closeFipsUrl = DecryptString(29640) + new System.Random().NextDouble();
-            CloseFIPSUrl = closeFipsUrl;
+            CloseFIPSUrl = DecryptString(29640) + new System.Random().NextDouble();
 
             BilibiliCookieFilePath = ConfigDir + DecryptString(29738);
             // Must be "" so that the first read of BilibiliCookie loads the file.
