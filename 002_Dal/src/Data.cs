@@ -105,8 +105,7 @@ namespace Dal
 
             // Login-required pages return early with an empty part list and a title message, the
             // same way as the API path.
-            var IsNeedLogin = PublicConfig.NeedLoginKeys.Any(HtmlCode.Contains);
-            if (IsNeedLogin)
+            if (PublicConfig.NeedLoginKeys.Any(HtmlCode.Contains))
             {
                 videoInfo.Title = PublicConfig.BilibiliCookie == "" ? ResolveStringId(6612) : ResolveStringId(6558);
                 videoInfo.DownLoadData = new List<BiliPInfo>();
@@ -211,9 +210,9 @@ namespace Dal
             return videoInfo;
         }
 
-        private static object GetValueOrEmpty(Dictionary<string, object> values, object key)
+        private static object GetValueOrEmpty(Dictionary<string, object> values, string key)
         {
-            return values.ContainsKey((string)key) ? values[(string)key] : string.Empty;
+            return values.ContainsKey(key) ? values[key] : string.Empty;
         }
 
         private static List<BiliPInfo> GetViewPages(Bilibili.BiliVideoView view, BiliVideo videoInfo)
@@ -341,41 +340,41 @@ namespace Dal
             return videos;
         }
 
-        private static int GetCid(string a, int o, out string s)
+        private static int GetCid(string source, int av, out string pName)
         {
-            s = "";
+            pName = "";
             int cid = 0;
             try
             {
-                try { cid = Convert.ToInt32(NewC.GetString(a, ResolveStringId(8912), "", false, 0)); } catch { }
+                try { cid = Convert.ToInt32(NewC.GetString(source, ResolveStringId(8912), "", false, 0)); } catch { }
                 if (cid > 0) { return cid; }
                 // Only input with this prefix is fetched; other input is searched as given.
-                if (a.StartsWith(ResolveStringId(8926)))
+                if (source.StartsWith(ResolveStringId(8926)))
                 {
-                    a = NewC.GET_HTTP(a, PublicConfig.BilibiliCookie, false);
+                    source = NewC.GET_HTTP(source, PublicConfig.BilibiliCookie, false);
                 }
                 // Markers are searched in lower case, so the stored markers must be lower case
                 // too.
-                int.TryParse(NewC.GetString(a.ToLower(), ResolveStringId(8938), ResolveStringId(1374), false, 0), out cid);
+                int.TryParse(NewC.GetString(source.ToLower(), ResolveStringId(8938), ResolveStringId(1374), false, 0), out cid);
                 if (cid == 0)
-                    int.TryParse(NewC.GetString(a.ToLower(), ResolveStringId(8950), ResolveStringId(964), false, 0), out cid);
+                    int.TryParse(NewC.GetString(source.ToLower(), ResolveStringId(8950), ResolveStringId(964), false, 0), out cid);
                 if (cid == 0)
-                    int.TryParse(NewC.GetString(a.ToLower(), ResolveStringId(8966), ResolveStringId(4378), false, 0), out cid);
+                    int.TryParse(NewC.GetString(source.ToLower(), ResolveStringId(8966), ResolveStringId(4378), false, 0), out cid);
                 if (cid == 0)
                 {
-                    // Last resort: follow the redirect for o, read the name from one service and
+                    // Last resort: follow the redirect for av, read the name from one service and
                     // the cid from another.
-                    var RedirectUrl = NewC.Get302Url(string.Format(ResolveStringId(8980), PublicConfig.HttpProt, o));
+                    var RedirectUrl = NewC.Get302Url(string.Format(ResolveStringId(8980), PublicConfig.HttpProt, av));
                     if (RedirectUrl != "")
                     {
                         var UrlCode = NewC.GetString(RedirectUrl, ResolveStringId(9054), "", false, 0);
                         var Json = NewC.GET_HTTP(PublicConfig.HttpProt + ResolveStringId(9060) + UrlCode + ResolveStringId(9144), "", false);
-                        var HtmlCode1 = JsonToDictionary.JsonToObject<Dictionary<string, object>>(Json);
-                        s = ((Dictionary<string, object>)((Dictionary<string, object>)HtmlCode1[ResolveStringId(3534)])[ResolveStringId(9158)])[ResolveStringId(9190)].ToString();
-                        s = HttpUtility.HtmlDecode(s);
+                        var nameJson = JsonToDictionary.JsonToObject<Dictionary<string, object>>(Json);
+                        pName = ((Dictionary<string, object>)((Dictionary<string, object>)nameJson[ResolveStringId(3534)])[ResolveStringId(9158)])[ResolveStringId(9190)].ToString();
+                        pName = HttpUtility.HtmlDecode(pName);
                         Json = NewC.POST_HTTP(PublicConfig.HttpProt + ResolveStringId(9212), ResolveStringId(9300) + UrlCode, "", false);
-                        var HtmlCode2 = JsonToDictionary.JsonToObject<Dictionary<string, object>>(Json);
-                        cid = Convert.ToInt32(((Dictionary<string, object>)HtmlCode2[ResolveStringId(3534)])[ResolveStringId(4278)]);
+                        var cidJson = JsonToDictionary.JsonToObject<Dictionary<string, object>>(Json);
+                        cid = Convert.ToInt32(((Dictionary<string, object>)cidJson[ResolveStringId(3534)])[ResolveStringId(4278)]);
                     }
                 }
             }
@@ -391,20 +390,19 @@ namespace Dal
         public static void GetUpImage(ref BiliVideo VideoInfo)
         {
             string HtmlCode;
-            Bilibili.BiliUpInfo UpJonson;
+            Bilibili.BiliUpInfo upInfo;
             try
             {
                 using (var client = new WebClient())
                 {
                     client.Encoding = Encoding.UTF8;
-                    var _client = client;
-                    _client.Headers.Set(ResolveStringId(9326), PublicConfig.Accept_Language);
-                    _client.Headers.Set(ResolveStringId(9360), ResolveStringId(9388));
-                    _client.Headers.Set(ResolveStringId(9488), ResolveStringId(9506));
-                    HtmlCode = _client.UploadString(PublicConfig.HttpProt + ResolveStringId(9576), ResolveStringId(9662), ResolveStringId(9674) + VideoInfo.Mid);
+                    client.Headers.Set(ResolveStringId(9326), PublicConfig.Accept_Language);
+                    client.Headers.Set(ResolveStringId(9360), ResolveStringId(9388));
+                    client.Headers.Set(ResolveStringId(9488), ResolveStringId(9506));
+                    HtmlCode = client.UploadString(PublicConfig.HttpProt + ResolveStringId(9576), ResolveStringId(9662), ResolveStringId(9674) + VideoInfo.Mid);
                 }
-                UpJonson = JsonToDictionary.JsonToObject<Bilibili.BiliUpInfo>(HtmlCode);
-                VideoInfo.UpImage = UpJonson.Data.Face;
+                upInfo = JsonToDictionary.JsonToObject<Bilibili.BiliUpInfo>(HtmlCode);
+                VideoInfo.UpImage = upInfo.Data.Face;
             }
             catch
             {

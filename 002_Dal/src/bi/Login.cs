@@ -185,26 +185,25 @@ namespace Dal.bi
                     return dd["data"].ToString();
                 }
 
-                char[] charArray = { ';' };
-                var paras = response.Headers["Set-Cookie"].ToString().Replace("Path=/,", "").Split(charArray);
-                string itt1;
-                foreach (var pp in paras)
+                var paras = response.Headers["Set-Cookie"].Replace("Path=/,", "").Split(';');
+                string name;
+                foreach (var para in paras)
                 {
                     try
                     {
-                        var itt = pp.Split(new[] { '=' }, 2);
-                        itt1 = itt[0].Trim();
-                        if (itt1 == GetResourceString(13576) || itt1 == GetResourceString(13592) || itt1 == GetResourceString(13610))
+                        var pair = para.Split(new[] { '=' }, 2);
+                        name = pair[0].Trim();
+                        if (name == GetResourceString(13576) || name == GetResourceString(13592) || name == GetResourceString(13610))
                         {
                             continue;
                         }
-                        CookieString += GetResourceString(13622) + itt[0].Trim() + GetResourceString(4642) + itt[1].Trim();
+                        CookieString += GetResourceString(13622) + pair[0].Trim() + GetResourceString(4642) + pair[1].Trim();
                     }
                     catch
                     { }
                 }
                 Common.PublicConfig.BilibiliCookie = CookieString;
-                CKClear();
+                SaveCookie();
                 return result;
             }
         }
@@ -270,26 +269,25 @@ namespace Dal.bi
                         }
                     }
 
-                    char[] charArray = { ';' };
-                    var paras = response.Headers["Set-Cookie"].ToString().Replace("Path=/,", "").Split(charArray);
-                    string itt1;
-                    foreach (var pp in paras)
+                    var paras = response.Headers["Set-Cookie"].Replace("Path=/,", "").Split(';');
+                    string name;
+                    foreach (var para in paras)
                     {
                         try
                         {
-                            var itt = pp.Split(new[] { '=' }, 2);
-                            itt1 = itt[0].Trim();
-                            if (itt1 == GetResourceString(13576) || itt1 == GetResourceString(13592) || itt1 == GetResourceString(13610))
+                            var pair = para.Split(new[] { '=' }, 2);
+                            name = pair[0].Trim();
+                            if (name == GetResourceString(13576) || name == GetResourceString(13592) || name == GetResourceString(13610))
                             {
                                 continue;
                             }
-                            CookieString += GetResourceString(13622) + itt1.Replace(GetResourceString(13906), "") + GetResourceString(4642) + itt[1].Trim();
+                            CookieString += GetResourceString(13622) + name.Replace(GetResourceString(13906), "") + GetResourceString(4642) + pair[1].Trim();
                         }
                         catch
                         { }
                     }
                     Common.PublicConfig.BilibiliCookie = CookieString;
-                    CKClear();
+                    SaveCookie();
                     return result;
                 }
             }
@@ -347,7 +345,7 @@ namespace Dal.bi
                                 var arrayList = cookieArr["cookies"] as ArrayList;
                                 var cookie = arrayList.Cast<Dictionary<string, object>>().Aggregate(string.Empty, (current, item) => current + string.Format("{0}={1};", item[GetResourceString(2206)], item[GetResourceString(15862)]));
                                 Common.PublicConfig.BilibiliCookie = cookie;
-                                CKClear();
+                                SaveCookie();
                                 break;
                             }
                         case -449:
@@ -385,7 +383,7 @@ namespace Dal.bi
                                                 var arrayList = cookieArr["cookies"] as ArrayList;
                                                 var cookie = arrayList.Cast<Dictionary<string, object>>().Aggregate(string.Empty, (current, item) => current + string.Format("{0}={1};", item[GetResourceString(2206)], item[GetResourceString(15862)]));
                                                 Common.PublicConfig.BilibiliCookie = cookie;
-                                                CKClear();
+                                                SaveCookie();
                                                 break;
                                             }
                                         default:
@@ -408,7 +406,7 @@ namespace Dal.bi
                 {
                     MessageBox.Show(ex.ToString());
                 }
-                return ex.Message.ToString();
+                return ex.Message;
             }
         }
         #endregion
@@ -424,8 +422,7 @@ namespace Dal.bi
             while (i < str.Length)
             {
                 char c = str[i];
-                bool flag = HttpUtility.UrlEncode(c + "").Length > 1;
-                if (flag)
+                if (HttpUtility.UrlEncode(c + "").Length > 1)
                 {
                     builder.Append(HttpUtility.UrlEncode(c + "").ToUpper());
                 }
@@ -477,12 +474,12 @@ namespace Dal.bi
         /// <summary>
         /// CK存储
         /// </summary>
-        private static void CKClear()
+        private static void SaveCookie()
         {
             try
             {
-                var SaveCookie = Common.Aes.Encrypt_AES(Common.PublicConfig.BilibiliCookie);
-                System.IO.File.WriteAllText(Common.PublicConfig.BilibiliCookieFilePath, SaveCookie);
+                var encryptedCookie = Common.Aes.Encrypt_AES(Common.PublicConfig.BilibiliCookie);
+                System.IO.File.WriteAllText(Common.PublicConfig.BilibiliCookieFilePath, encryptedCookie);
             }
             catch { }
         }
