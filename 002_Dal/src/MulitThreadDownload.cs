@@ -63,7 +63,7 @@ namespace Dal
 
         private int threadExitNum;
 
-        private readonly object o;
+        private readonly object exitLock;
 
         /// <summary>
         /// Bytes counted since the last reset. SpeedResetThread sets it to zero each second.
@@ -83,7 +83,7 @@ namespace Dal
                     return 0.0f;
                 }
                 return
-                    (float)allDownloadSize / (float)fileSize * 100;
+                    (float)allDownloadSize / fileSize * 100;
             }
         }
 
@@ -110,7 +110,7 @@ namespace Dal
             downUrls = new List<string>();
             threadNum = PublicConfig.MaxDownThreadNum;
             threadExitNum = 0;
-            o = new object();
+            exitLock = new object();
             isMobile = false;
             fileStreams = new List<FileStream>();
             partIndex = _partIndex;
@@ -392,7 +392,7 @@ namespace Dal
                         }
                         if (bdif.Durls.Count == 0)
                         {
-                            System.Threading.Thread.Sleep(1000);
+                            Thread.Sleep(1000);
                         }
                     }
                     tempUrl = new List<string>();
@@ -402,7 +402,7 @@ namespace Dal
                     {
                         // Hosts containing "edu.cn" are moved to the end of the list, so they are
                         // tried last.
-                        if ((new Uri(item).Host).ToLower().Contains("edu.cn"))
+                        if (new Uri(item).Host.ToLower().Contains("edu.cn"))
                         {
                             temp.Add(item);
                         }
@@ -429,7 +429,7 @@ namespace Dal
                     {
                         break;
                     }
-                    System.Threading.Thread.Sleep(5000);
+                    Thread.Sleep(5000);
                 }
                 System.Diagnostics.Debug.WriteLine(@"选择:" + filteredUrls[0]);
                 return filteredUrls;
@@ -471,17 +471,17 @@ namespace Dal
                 {
                     end = range[1];
                 }
-                long[] temp = { length - remain + range[0], end };
+                long[] pieceRange = { length - remain + range[0], end };
                 // remain drops by a full limit even when the last piece was clamped, so it can go
                 // negative and end the loop.
                 remain -= limit;
                 // The piece file name carries its own start and end, so a retry or restart finds
                 // the same file for the same bytes.
-                string downLoadUrl = string.Format("{0}.{1}.{2}", path.Replace(".tmp", ""), temp[0], temp[1]);
-                parts.Add(downLoadUrl);
+                string piecePath = string.Format("{0}.{1}.{2}", path.Replace(".tmp", ""), pieceRange[0], pieceRange[1]);
+                parts.Add(piecePath);
                 // GetDownUrls is called again for every piece. This requeries the video info and
                 // HEAD-checks all mirrors each time.
-                if (!DownloadRange(GetDownUrls(), downLoadUrl, temp))
+                if (!DownloadRange(GetDownUrls(), piecePath, pieceRange))
                 {
                     errorMsg = @"分段下载失败";
                     if (!isPause)
@@ -528,13 +528,12 @@ namespace Dal
                     // total, so progress does not count them twice.
                     Interlocked.Add(ref allDownloadSize, -downloadLength);
                     downloadLength = 0;
-                    FileInfo ff;
-                    ff = new FileInfo(path);
+                    FileInfo pieceFile = new FileInfo(path);
                     // A full inclusive piece is filelength + 1 bytes long. A file of exactly that
                     // size counts as already downloaded and is not fetched again.
-                    if (ff.Exists && ff.Length == filelength + 1)
+                    if (pieceFile.Exists && pieceFile.Length == filelength + 1)
                     {
-                        Interlocked.Add(ref allDownloadSize, ff.Length);
+                        Interlocked.Add(ref allDownloadSize, pieceFile.Length);
                         WriteLog(path + " 已经存在，直接退出");
                         return true;
                     }
@@ -547,10 +546,10 @@ namespace Dal
                     {
                         fileStreams.Add(fs);
                     }
-                    RestClient client = new RestClient(urls[0]);
+                    RestClient client = new RestClient(urls[0])
                     {
-                        client.ReadWriteTimeout = 15000;
-                        client.Timeout = 15000;
+                        ReadWriteTimeout = 15000,
+                        Timeout = 15000
                     };
                     var request = new RestRequest(Method.GET);
                     request.AddHeader("Cookie", PublicConfig.BilibiliCookie);
@@ -588,7 +587,7 @@ namespace Dal
                                     // class must lower it.
                                     while ((PublicVar.DownLength > PublicConfig.NewMaxSpeed * 1024f * 1024f))
                                     {
-                                        System.Threading.Thread.Sleep(100);
+                                        Thread.Sleep(100);
                                     }
                                     Interlocked.Add(ref PublicVar.DownLength, iReadLength);
                                 }
@@ -596,7 +595,7 @@ namespace Dal
                                 // which SpeedResetThread sets to 0 every second.
                                 while (oldAllDownloadSize > 358400)
                                 {
-                                    System.Threading.Thread.Sleep(100);
+                                    Thread.Sleep(100);
                                 }
                                 try
                                 {
@@ -639,7 +638,7 @@ namespace Dal
                     string s = urls[0];
                     urls.Remove(s);
                     urls.Add(s);
-                    System.Threading.Thread.Sleep(6000);
+                    Thread.Sleep(6000);
                 }
                 WriteLog(string.Format("{0} :退出下载任务，错误次数{1}.最大错误下载数{2}", path,
                     errorNum, PublicConfig.MaxDownloadErrorNum));
@@ -667,7 +666,7 @@ namespace Dal
             WriteLog(@"线程下载结束");
             // The lock keeps two threads that finish at once from both missing, or both running,
             // the final merge.
-            lock (o)
+            lock (exitLock)
             {
                 threadExitNum++;
                 if (threadExitNum != threadNum)
@@ -747,7 +746,7 @@ namespace Dal
                         {
                             GC.Collect();
                             GC.Collect();
-                            System.Threading.Thread.Sleep(1000);
+                            Thread.Sleep(1000);
                             WriteLog("合并视频出错:" + e.Message + "，path:" + file);
                         }
                     }
