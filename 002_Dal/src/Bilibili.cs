@@ -112,13 +112,13 @@ namespace Dal
             // again for it. A number that does not parse aborts the call with an exception.
             if (str.Contains(GetResourceString(662)))
             {
-                var GetNumberSA = NewC.GetString(str.ToLower(), GetResourceString(710), GetResourceString(752), false, 0);
-                int GetNumberInt;
-                if (!int.TryParse(GetNumberSA, out GetNumberInt))
+                var redirectAvText = NewC.GetString(str.ToLower(), GetResourceString(710), GetResourceString(752), false, 0);
+                int redirectAv;
+                if (!int.TryParse(redirectAvText, out redirectAv))
                 {
                     throw new Exception(GetResourceString(760));
                 }
-                Av = GetNumberInt;
+                Av = redirectAv;
                 str = NewC.GET_HTTP(string.Format(GetResourceString(556), PublicConfig.HttpProt, Av), PublicConfig.BilibiliCookie, false);
             }
             try
@@ -139,13 +139,13 @@ namespace Dal
                 str = NewC.GET_HTTP(string.Format(GetResourceString(556), PublicConfig.HttpProt, Av), PublicConfig.BilibiliCookie, false);
                 if (str.Contains(GetResourceString(662)))
                 {
-                    var GetNumberSA = NewC.GetString(str.ToLower(), GetResourceString(710), GetResourceString(752), false, 0);
-                    int GetNumberInt;
-                    if (!int.TryParse(GetNumberSA, out GetNumberInt))
+                    var redirectAvText = NewC.GetString(str.ToLower(), GetResourceString(710), GetResourceString(752), false, 0);
+                    int redirectAv;
+                    if (!int.TryParse(redirectAvText, out redirectAv))
                     {
                         throw new Exception(GetResourceString(760));
                     }
-                    Av = GetNumberInt;
+                    Av = redirectAv;
                     str = NewC.GET_HTTP(string.Format(GetResourceString(556), PublicConfig.HttpProt, Av), PublicConfig.BilibiliCookie, false);
                 }
                 // A second parse failure is not caught here and reaches the caller.
@@ -578,8 +578,7 @@ namespace Dal
             // A negative Mid means the logged-in user.
             if (Mid < 0)
             {
-                var myUserInfo = PublicVar.UserInfo;
-                Mid = myUserInfo.Mid;
+                Mid = PublicVar.UserInfo.Mid;
             }
             string url = String.Format(GetResourceString(2022), PublicConfig.HttpProt, Mid);
             string rJson = NewC.GET_HTTP(url, PublicConfig.BilibiliCookie, false);
@@ -637,14 +636,13 @@ namespace Dal
             while (Page > 0)
             {
                 string FolderUrl = string.Format(GetResourceString(2262),
-                    new object[] { PublicConfig.HttpProt, FidArry[GetResourceString(2144)][GetResourceString(2156)], Fid, Page });
+                    PublicConfig.HttpProt, FidArry[GetResourceString(2144)][GetResourceString(2156)], Fid, Page);
                 string rjson = NewC.GET_HTTP(FolderUrl, PublicConfig.BilibiliCookie, false);
                 Dictionary<string, object> returnJson = JsonToDictionary.JsonToObject<Dictionary<string, object>>(rjson);
                 if (returnJson[GetResourceString(2166)].ToString() == GetResourceString(2178))
                 {
                     Dictionary<string, object> data = returnJson[GetResourceString(2184)] as Dictionary<string, object>;
                     ArrayList videoArry = data[GetResourceString(2484)] as ArrayList;
-                    int VCount = videoArry.Count;
                     foreach (Dictionary<string, object> items in videoArry)
                     {
                         string ItemFid = items[GetResourceString(2504)].ToString();
@@ -671,7 +669,6 @@ namespace Dal
                         }
                         else VideoInfo.Add(ItemIndex.ToString(), itemInfo);
                         ItemIndex += 1;
-                        VCount += 1;
                     }
                 }
                 Page--;
@@ -686,8 +683,7 @@ namespace Dal
         {
             if (Mid < 0)
             {
-                var myUserInfo = PublicVar.UserInfo;
-                Mid = myUserInfo.Mid;
+                Mid = PublicVar.UserInfo.Mid;
             }
             int CID = 0;
             string Url = String.Format(GetResourceString(2582), PublicConfig.HttpProt, Mid);
@@ -709,7 +705,6 @@ namespace Dal
                 {
                     Dictionary<string, object> vdata = vjson[GetResourceString(2184)] as Dictionary<string, object>;
                     ArrayList VideoArry = vdata[GetResourceString(3068)] as ArrayList;
-                    int ItemCount = VideoArry.Count;
                     foreach (Dictionary<string, object> item in VideoArry)
                     {
                         string ItemTitle = item[GetResourceString(2504)].ToString();
@@ -723,7 +718,6 @@ namespace Dal
                             };
                         VideoInfo.Add(ItemIndex.ToString(), itemInfo);
                         ItemIndex += 1;
-                        ItemCount -= 1;
                     }
                 }
                 // A failed page is skipped, and the loop still moves on to the next one.
@@ -800,8 +794,7 @@ namespace Dal
         {
             var url = string.Format(GetResourceString(3572), seasonId, PublicConfig.HttpProt);
             var result = NewC.GET_HTTP(url, "", false);
-            int EpId = Convert.ToInt32(NewC.GetString(result, GetResourceString(3658), GetResourceString(3678), false, 0));
-            return EpId;
+            return Convert.ToInt32(NewC.GetString(result, GetResourceString(3658), GetResourceString(3678), false, 0));
         }
 
         /// <summary>
@@ -823,8 +816,8 @@ namespace Dal
                 spId = AnimeID;
                 meId = ResolveMediaAid(spId);
             }
-            var return_18 = GetAnimeDic(meId, CRType);
-            if (return_18 == null)
+            var animeDic = GetAnimeDic(meId, CRType);
+            if (animeDic == null)
             {
                 return null;
             }
@@ -832,27 +825,27 @@ namespace Dal
             {
                 SpID = spId,
                 MeID = meId,
-                Title = NewC.GetDicValue(return_18, GetResourceString(2530)).ToString(),
-                Cover = NewC.GetDicValue(return_18, GetResourceString(3686)).ToString(),
-                Description = NewC.GetDicValue(return_18, GetResourceString(3700)).ToString()
+                Title = NewC.GetDicValue(animeDic, GetResourceString(2530)).ToString(),
+                Cover = NewC.GetDicValue(animeDic, GetResourceString(3686)).ToString(),
+                Description = NewC.GetDicValue(animeDic, GetResourceString(3700)).ToString()
                     .Replace(Environment.NewLine, "")
                     .Replace(GetResourceString(3720), "")
                     .Replace(GetResourceString(3726), ""),
-                IsFinish = return_18.ContainsKey(GetResourceString(3732)) ? Convert.ToInt32(return_18[GetResourceString(3732)]) : 0,
-                IsStared = return_18.ContainsKey(GetResourceString(3754)) ? Convert.ToInt32(return_18[GetResourceString(3754)]) : 0,
-                Weekday = NewC.GetDicValue(return_18, GetResourceString(3778)).ToString() == "" ? 0 : Convert.ToInt32(NewC.GetDicValue(return_18, GetResourceString(3778))),
-                CreateTime = NewC.GetDicValue(return_18, GetResourceString(3796)).ToString(),
-                Season = !return_18.ContainsKey(GetResourceString(3816))
+                IsFinish = animeDic.ContainsKey(GetResourceString(3732)) ? Convert.ToInt32(animeDic[GetResourceString(3732)]) : 0,
+                IsStared = animeDic.ContainsKey(GetResourceString(3754)) ? Convert.ToInt32(animeDic[GetResourceString(3754)]) : 0,
+                Weekday = NewC.GetDicValue(animeDic, GetResourceString(3778)).ToString() == "" ? 0 : Convert.ToInt32(NewC.GetDicValue(animeDic, GetResourceString(3778))),
+                CreateTime = NewC.GetDicValue(animeDic, GetResourceString(3796)).ToString(),
+                Season = !animeDic.ContainsKey(GetResourceString(3816))
                     ? null
-                    : (return_18[GetResourceString(3816)] != null && return_18[GetResourceString(3816)].GetType() == typeof(ArrayList)
-                        ? (ArrayList)return_18[GetResourceString(3816)]
+                    : (animeDic[GetResourceString(3816)] != null && animeDic[GetResourceString(3816)].GetType() == typeof(ArrayList)
+                        ? (ArrayList)animeDic[GetResourceString(3816)]
                         : null)
             };
             // An empty title falls back to a second key. The province list is worked out from the
             // final title.
             if (returnDic.Title == "")
             {
-                returnDic.Title = NewC.GetDicValue(return_18, GetResourceString(3834)).ToString();
+                returnDic.Title = NewC.GetDicValue(animeDic, GetResourceString(3834)).ToString();
             }
             returnDic.Provinces = NewC.GetProvinces(returnDic.Title);
             returnDic = GetAnimeEp(returnDic);
@@ -916,17 +909,17 @@ namespace Dal
         /// <returns></returns>
         public static int GetAvForMovieID(int movieId)
         {
-            int num;
+            int av;
             try
             {
                 var result = NewC.GET_HTTP(string.Format(GetResourceString(4288), PublicConfig.HttpProt, movieId), "", false);
-                num = Convert.ToInt32(NewC.GetString(result, GetResourceString(4364), GetResourceString(4378), false, 0));
+                av = Convert.ToInt32(NewC.GetString(result, GetResourceString(4364), GetResourceString(4378), false, 0));
             }
             catch
             {
-                num = 0;
+                av = 0;
             }
-            return num;
+            return av;
         }
 
         private static string GetDownUrl_SignedBackup(int cid, int quality, bool IsMp4 = true)
@@ -977,7 +970,7 @@ namespace Dal
             // The last argument is the MD5 of the local short date string, so it changes daily and
             // depends on the culture.
             return PublicConfig.HttpProt + string.Format(GetResourceString(4742),
-                new object[] { ABConvert.ToBVString((ulong)avid), cid, quality, NewC.GetMd5(DateTime.Now.ToShortDateString(), false) });
+                ABConvert.ToBVString((ulong)avid), cid, quality, NewC.GetMd5(DateTime.Now.ToShortDateString(), false));
         }
 
         private static string GetDownUrl_BvidBackup(int avid, int cid, int quality, bool IsMp4 = true)
@@ -987,7 +980,7 @@ namespace Dal
                 quality = 112;
             }
             return PublicConfig.HttpProt + string.Format(GetResourceString(4956),
-                new object[] { ABConvert.ToBVString((ulong)avid), cid, quality, NewC.GetMd5(DateTime.Now.ToShortDateString(), false) });
+                ABConvert.ToBVString((ulong)avid), cid, quality, NewC.GetMd5(DateTime.Now.ToShortDateString(), false));
         }
 
         private static string GetDownUrl_Signed(int cid, int quality, bool IsMp4 = true)
@@ -1084,9 +1077,9 @@ namespace Dal
         private static string HashBytesToString(byte[] data)
         {
             // Each byte is written as two hex digits. For example, bytes 10 and 255 give "0aff".
-            var call = MD5.Create();
-            var encrypt = call.ComputeHash(data);
-            return encrypt.Aggregate(string.Empty, (current, item) => current + item.ToString("x2"));
+            var md5 = MD5.Create();
+            var hash = md5.ComputeHash(data);
+            return hash.Aggregate(string.Empty, (current, item) => current + item.ToString("x2"));
         }
 
         /// <summary>
@@ -1147,12 +1140,12 @@ namespace Dal
                 {
                     string result = NewC.GET_HTTP(string.Format(GetResourceString(4034), PublicConfig.HttpProt, AnimeID), PublicConfig.BilibiliCookie, false);
                     var JsonDic = JsonToDictionary.JsonToObject<Dictionary<string, object>>(result);
-                    var JsonInfo = (ArrayList)JsonDic[GetResourceString(3534)];
-                    foreach (Dictionary<string, object> Json_OK in JsonInfo)
+                    var episodes = (ArrayList)JsonDic[GetResourceString(3534)];
+                    foreach (Dictionary<string, object> episode in episodes)
                     {
-                        if (Json_OK[GetResourceString(4172)].ToString() == EpisodeID.ToString())
+                        if (episode[GetResourceString(4172)].ToString() == EpisodeID.ToString())
                         {
-                            return Convert.ToInt32(Json_OK[GetResourceString(4278)]);
+                            return Convert.ToInt32(episode[GetResourceString(4278)]);
                         }
                     }
                     return 0;

@@ -49,8 +49,8 @@ namespace Dal.bi
                     {
                         cookie = PublicConfig.BilibiliCookie;
                     }
-                    string Level = NewC.GET_HTTP("https://account.bilibili.com/site/getCoin", cookie, false);
-                    var GetCon = JsonToDictionary.JsonToObject<Dictionary<string, object>>(Level);
+                    string coinReply = NewC.GET_HTTP("https://account.bilibili.com/site/getCoin", cookie, false);
+                    var coinJson = JsonToDictionary.JsonToObject<Dictionary<string, object>>(coinReply);
                     string UInfo = NewC.GET_HTTP(PublicConfig.HttpProt + "api.bilibili.com/x/member/web/account", cookie, false);
                     var jsonO = JsonToDictionary.JsonToObject<Dictionary<string, object>>(UInfo);
                     var rep = new BiliUserInfo();
@@ -58,17 +58,16 @@ namespace Dal.bi
                     // Login only counts when data is present and its "data" entry is true. A
                     // missing key or a non-bool value throws, and the catch reports the user as
                     // logged out.
-                    bool IsLoginBo = data == null ? false : (bool)data["data"];
-                    if (IsLoginBo)
+                    if (data != null && (bool)data["data"])
                     {
-                        var Los = GetCon["data"] as Dictionary<string, object>;
+                        var coinData = coinJson["data"] as Dictionary<string, object>;
                         var levelInfo = data["level"] as Dictionary<string, object>;
                         // When the level block or coin block is missing, the empty BiliUserInfo is
                         // still returned and the user is still marked logged in.
                         if (levelInfo != null)
                         {
                             int.TryParse(levelInfo["todayMaxExp"].ToString(), out todayMaxExp);
-                            if (Los != null)
+                            if (coinData != null)
                             {
                                 rep = new BiliUserInfo()
                                 {
@@ -77,15 +76,15 @@ namespace Dal.bi
                                     Face = data["face"].ToString(),
                                     Scores = Convert.ToInt32(data["rank"]),
                                     Coins = -1,
-                                    BCoins = Convert.ToInt32(Los["bCoin"]),
+                                    BCoins = Convert.ToInt32(coinData["bCoin"]),
                                     Sign = "",
                                     Level_Info_Next_EXP = todayMaxExp,
                                     Level_Info_Current_Level = Convert.ToInt32(levelInfo["level"]),
                                     Level_Info_Current_Min = Convert.ToInt32(levelInfo["level"]),
                                     Level_Info_Current_EXP = Convert.ToInt32(levelInfo["level"]),
-                                    VipType = Convert.ToInt32(Los["vipType"]),
-                                    VipStatus = Convert.ToInt32(Los["vipStatus"]),
-                                    UserStatus = Los["tips"].ToString(),
+                                    VipType = Convert.ToInt32(coinData["vipType"]),
+                                    VipStatus = Convert.ToInt32(coinData["vipStatus"]),
+                                    UserStatus = coinData["tips"].ToString(),
                                 };
                             }
                         }
