@@ -303,8 +303,8 @@ namespace Dal.bi
             try
             {
                 #region 获取token
-                string str1 = GetResourceString(13928) + Key + GetResourceString(13946) + Code + GetResourceString(4726) + Sign(GetResourceString(13928) + Key + GetResourceString(13946) + Code);
-                string token_result = NewC.POST_HTTP(PublicConfig.HttpProt + GetResourceString(13968), str1, "", true);
+                string tokenQuery = GetResourceString(13928) + Key + GetResourceString(13946) + Code + GetResourceString(4726) + Sign(GetResourceString(13928) + Key + GetResourceString(13946) + Code);
+                string token_result = NewC.POST_HTTP(PublicConfig.HttpProt + GetResourceString(13968), tokenQuery, "", true);
 
                 var DicResult = Common.JsonToDictionary.JsonToObject<Dictionary<string, object>>(token_result);
                 string token = ((Dictionary<string, object>)DicResult["data"])[GetResourceString(14056)].ToString();
