@@ -1,5 +1,4 @@
 using Mode;
-using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
